@@ -65,7 +65,7 @@ public class ItemDropArea : MonoBehaviour, IPointerClickHandler, IDropHandler
         for (int i = 0; i < requestedItems.Length; i++)
         {
             if (InventoryManager.currentItem != null && 
-                InventoryManager.currentItem.itemType != ItemType.None && 
+                InventoryManager.currentItem.itemType != ItemType.NONE && 
                 InventoryManager.currentItem.itemType == requestedItems[i].requestedItemType)
             {
                 // The item leaves the inventory before the success event runs.
@@ -78,7 +78,7 @@ public class ItemDropArea : MonoBehaviour, IPointerClickHandler, IDropHandler
         for (int i = 0; i < failRequestedItems.Length; i++)
         {
             if (InventoryManager.currentItem != null &&
-                InventoryManager.currentItem.itemType != ItemType.None &&
+                InventoryManager.currentItem.itemType != ItemType.NONE &&
                 InventoryManager.currentItem.itemType == failRequestedItems[i].requestedItemType)
             {
                 int failMessageIdx = 0;

@@ -4,7 +4,7 @@
 /// </summary>
 public enum ItemType
 {
-	UNKNOWN = 0,
+	NONE = 0,
 
 	SCENE1_TREE_BRANCH = 1,
 	SCENE1_ROPE = 2,
@@ -152,7 +152,7 @@ public enum ItemType
 
 public enum JournalItemType
 {
-	UNKNOWN = 0,
+	NONE = 0,
 
 	PASSWORD_NOTE = 1,
 	CHAINSAW_NOTE = 2,

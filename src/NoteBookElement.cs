@@ -41,7 +41,7 @@ public class NoteBookElement : MonoBehaviour
     public void FoldPage()
     {
         // Folding only works in NORMAL status, but unfolding has no such check.
-        if (SceneUIManager.Instance.sceneStatus != SceneUIManager.SceneStatus.NORMAL) return;
+        if (SceneUIManager.Instance.sceneStatus != SceneUIStatus.NONE) return;
 
         pageObject.SetActive(false);
         foldedPageObject.SetActive(true);

@@ -13,7 +13,7 @@ public class PointerClickAreaShowText : PointerClickArea, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (SceneUIManager.Instance.sceneStatus != SceneStatus.Default)
+        if (SceneUIManager.Instance.sceneStatus != SceneUIStatus.NONE)
         {
             return;
         }

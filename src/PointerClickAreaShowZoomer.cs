@@ -8,7 +8,7 @@ public class PointerClickAreaShowZoomer : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (SceneUIManager.Instance.sceneStatus != SceneStatus.Default)
+        if (SceneUIManager.Instance.sceneStatus != SceneUIStatus.NONE)
         {
             return;
         }

@@ -13,7 +13,7 @@ public class PointerClieckAreaGrabItem : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (SceneUIManager.Instance.sceneStatus != SceneStatus.Default)
+        if (SceneUIManager.Instance.sceneStatus != SceneUIStatus.NONE)
         {
             return;
         }

@@ -18,7 +18,7 @@ public class PointerOverAreaCursor : MonoBehaviour, IPointerEnterHandler, IPoint
 	{
 		// Cursor changes are ignored unless the scene is in its default status, so popups or other
 		// modes keep their own cursor.
-		if (SceneUIManager.Instance.sceneStatus != SceneUIManager.SceneStatus.DEFAULT)
+		if (SceneUIManager.Instance.sceneStatus != SceneUIStatus.NONE)
 			return;
 
 		CursorManager.Instance.SetCursor (cursorType);
@@ -31,7 +31,7 @@ public class PointerOverAreaCursor : MonoBehaviour, IPointerEnterHandler, IPoint
 	{
 		// Same guard as on enter, so leaving the area during another status does not reset a
 		// cursor set elsewhere.
-		if (SceneUIManager.Instance.sceneStatus != SceneUIManager.SceneStatus.DEFAULT)
+		if (SceneUIManager.Instance.sceneStatus != SceneUIStatus.NONE)
 			return;
 
 		CursorManager.Instance.SetDefaultCursor ();

@@ -5,12 +5,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using System.Collections;
 
-public enum SceneUIStatus
-{
-    NONE = 0,
-    POINTER_BLOCKER = 1,
-}
-
 /// <summary>
 /// Persistent singleton that owns the scene UI panels; a second copy destroys itself in Awake so
 /// the first one survives scene loads.

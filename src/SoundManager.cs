@@ -138,7 +138,7 @@ public class SoundManager : MonoBehaviour {
 	/// <summary>
 	/// The effect volume is scaled by the global level, e.g. 0.5*0.8 gives 0.4.
 	/// </summary>
-	public void PlayOnce(AudioClip audioClip, float volume) {
+	public void PlayOnce(AudioClip audioClip, float volume = 1f) {
 
 		if (soundLevel > 0.01f) {
 			audioSource.PlayOneShot(audioClip, soundLevel*volume);

@@ -21,5 +21,12 @@ public class SplashManager : MonoBehaviour {
 	}
 
 	public void ShowNextSplash() {
+		if (currentSplash >= 0 && currentSplash < splashes.Length) {
+			splashes[currentSplash].SetActive(false);
+		}
+		currentSplash++;
+		if (currentSplash < splashes.Length) {
+			splashes[currentSplash].SetActive(true);
+		}
 	}
 }
