@@ -56,6 +56,7 @@ namespace StandIn
 
         static partial void ProcessPointer();
         static partial void ResetPointer();
+        static partial void ReleasePointer();
 
         public static void Run(float seconds, float dt = 1 / 30f)
         {
@@ -77,6 +78,7 @@ namespace StandIn
                     && Time.time >= co.resumeAt - 1e-5f && !(co.wait is Coroutine w && !w.done))
                     Step(co);
             foreach (var c in Live()) if (c.started && Ticks(c)) Send(c, "LateUpdate");
+            ReleasePointer();
             foreach (var co in coroutines.ToArray()) if (!co.done && co.wait is WaitForEndOfFrame) Step(co);
             foreach (var inv in invokes.ToArray())
                 if (inv.at <= Time.time + 1e-5f) { invokes.Remove(inv); if (inv.owner) Send(inv.owner, inv.method); }

@@ -262,8 +262,8 @@ namespace UnityEngine
 
         internal static void FillSerialized(object o, int depth = 0)
         {
-            if (depth > 5) return;
-            foreach (var f in Fields(o.GetType(), IsScript(o.GetType())))
+            if (depth > 5 || !IsScript(o.GetType())) return;
+            foreach (var f in Fields(o.GetType(), true))
             {
                 if (f.GetValue(o) != null || f.FieldType.IsValueType) continue;
                 var t = f.FieldType;
@@ -324,7 +324,8 @@ namespace UnityEngine
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out var m) ? m : o;
                 case string _: return v;
-                case Delegate _: return v;
+                case Delegate d: // a listener on a copied object is pointed at its copy, as the engine remaps it
+                    return d.Target is Object target && map.TryGetValue(target, out var to) ? Delegate.CreateDelegate(d.GetType(), to, d.Method) : v;
                 case Array a:
                     var arr = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) arr.SetValue(CopyValue(a.GetValue(i), map), i);

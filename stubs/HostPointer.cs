@@ -10,7 +10,7 @@ namespace StandIn
 {
     public static partial class Host
     {
-        static readonly List<Action> pointerQueue = new List<Action>();
+        static readonly List<Action> pointerQueue = new List<Action>(), releaseQueue = new List<Action>();
         static Vector2 pointer;
         static GameObject hovered, pressed, dragged;
 
@@ -18,9 +18,11 @@ namespace StandIn
         public static void Hover(GameObject target) => pointerQueue.Add(() => Move(Centre(target), target));
         public static void Press(Vector2 position) => pointerQueue.Add(() => Down(position, Hit(position)));
         public static void Release() => pointerQueue.Add(() => Up(Hit(pointer)));
-        public static void Click(Vector2 position) => pointerQueue.Add(() => { Down(position, Hit(position)); Up(Hit(position)); });
+        // A click presses in the input phase and releases after LateUpdate, so Update sees the press
+        // before the click is handled, as when the engine gets the release in a later frame.
+        public static void Click(Vector2 position) => pointerQueue.Add(() => { Down(position, Hit(position)); releaseQueue.Add(() => Up(Hit(position))); });
         // At the object's centre, with the object itself taken as the hit.
-        public static void Click(GameObject target) => pointerQueue.Add(() => { Down(Centre(target), target); Up(target); });
+        public static void Click(GameObject target) => pointerQueue.Add(() => { Down(Centre(target), target); releaseQueue.Add(() => Up(target)); });
         // Press on from, begin drag there, move to `to` and drag, then release: drop on what lies under it.
         public static void Drag(GameObject from, Vector2 to) => pointerQueue.Add(() =>
         {
@@ -50,9 +52,17 @@ namespace StandIn
             foreach (var a in actions) a();
         }
 
+        static partial void ReleasePointer()
+        {
+            var actions = releaseQueue.ToArray();
+            releaseQueue.Clear();
+            foreach (var a in actions) a();
+        }
+
         static partial void ResetPointer()
         {
             pointerQueue.Clear();
+            releaseQueue.Clear();
             pointer = Vector2.zero;
             hovered = pressed = dragged = null;
             EventSystem.active.Clear();

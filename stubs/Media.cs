@@ -173,7 +173,7 @@ public class WWW {
 
 	static Texture2D Decode(byte[] b) {
 		if (b == null) return null;
-		Texture2D Make(int w, int h) { var t = new Texture2D(w, h); t.readable = true; return t; }
+		Texture2D Make(int w, int h) => new Texture2D(w, h);
 		int Be16(int i) => b[i] << 8 | b[i + 1];
 		if (b.Length >= 24 && b[0] == 0x89 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G')
 			return Make(Be16(16) << 16 | Be16(18), Be16(20) << 16 | Be16(22));
