@@ -102,7 +102,7 @@ namespace UnityEngine.EventSystems
         }
 
         // The first object, from root up through its parents, with an active handler of T.
-        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+        internal static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
         {
             if (root == null) return null;
             for (var t = root.transform; t != null; t = t.parent)
@@ -110,7 +110,7 @@ namespace UnityEngine.EventSystems
             return null;
         }
 
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        internal static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             var target = GetEventHandler<T>(root);
             Execute(target, eventData, functor);
