@@ -31,6 +31,9 @@ public class UIDeleteProfilePanelGroup : UIPanelGroup {
 		else {
 			// With no profiles left the list must be rebuilt next time it is shown.
 			uiProfilePanelGroup.isReady  = false;
+			// The deleted name must not stay current, or the next start would welcome it.
+			ProfileManager.Instance.currentProfileName = string.Empty;
+			ProfileManager.Instance.SaveGameInfo();
 			MainMenuUIManager.Instance.OpenPanel(MainMenuUIManager.PanelType.ENTER_NAME_FIRST_TIME);
 		
 		}
