@@ -211,7 +211,7 @@ public static class Scenes
 	}
 
 	// A level: its state manager, and the in-game HUD and managers that a later copy hands over to.
-	static void Level()
+	public static void Level()
 	{
 		Go<SceneStateManager>("SceneStateManager").sceneCode = Application.loadedLevelName.ToUpper();
 
