@@ -45,12 +45,12 @@ public class UIInfoPopUp : MonoBehaviour
     IEnumerator FadeOut()
     {
         canvasGroup.interactable = false;
-        while(canvasGroup.alpha > 0f)
+        while(canvasGroup.alpha > 0f && fadeIn <= 0f)
         {
             canvasGroup.alpha -= Time.deltaTime * fadeSpeed;
             yield return null;
         }
-        gameObject.SetActive(false);
+        if(fadeIn <= 0f) gameObject.SetActive(false);
         fading = false;
         yield return null;
     }
