@@ -29,7 +29,7 @@ namespace StandIn
         internal static string pendingLoad;
         internal static bool building;
 
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
         public static bool running { get; private set; } = true;
 
         /// <summary>Registers a scene: build creates its objects (their Awake runs once it returns).

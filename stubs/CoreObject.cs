@@ -173,7 +173,6 @@ namespace UnityEngine
         public Transform transform => go.transform;
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
@@ -234,8 +233,6 @@ namespace UnityEngine
     public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height) { } public SpaceAttribute() { } }
     public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
     public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    public sealed class SerializeField : Attribute { }
-    public sealed class HideInInspector : Attribute { }
 
     // Fills and copies serialized fields the way the engine's deserialisation leaves them.
     static class Cloner
@@ -246,7 +243,7 @@ namespace UnityEngine
         {
             for (; t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!serializedOnly || ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !f.IsInitOnly && Serializable(f.FieldType)))
+                    if (!serializedOnly || (f.IsPublic && !f.IsNotSerialized && !f.IsInitOnly && Serializable(f.FieldType)))
                         yield return f;
         }
 

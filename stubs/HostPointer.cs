@@ -74,8 +74,8 @@ namespace StandIn
 
         static Vector2 Centre(GameObject target)
         {
-            var rt = (RectTransform)target.transform;
-            return rt.TransformPoint(rt.rect.center);
+            var r = ((RectTransform)target.transform).rect;
+            return target.transform.TransformPoint(r.x + r.width / 2, r.y + r.height / 2, 0);
         }
 
         static GameObject Hit(Vector2 position)
