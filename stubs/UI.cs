@@ -147,7 +147,6 @@ namespace UnityEngine.UI
         int caret;
         public string text { get => t; set => t = value ?? ""; }
         public int selectionFocusPosition { get => caret; set => caret = Mathf.Clamp(value, 0, t.Length); }
-        public bool isFocused => focused == this;
 
         public void ActivateInputField() { if (gameObject.activeInHierarchy && IsInteractable()) focused = this; }
         public void MoveTextEnd(bool shift) => caret = t.Length;
