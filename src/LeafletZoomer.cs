@@ -24,6 +24,7 @@ public class LeafletZoomer : MonoBehaviour {
 		InventoryManager.Instance.AddItem(firstItem, true, false);
 		InventoryManager.Instance.AddItem(secondItem, true, false);
 
+		SceneUIManager.Instance.UnregisterZoomer(uiZoomer);
 		DestroyZoomer();
 	}
 

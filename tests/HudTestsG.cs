@@ -59,7 +59,7 @@ public class HudTestsG
         Level();
         var ui = SceneUIManager.Instance;
         var crate = Zoomer(Go("CrateZoomer", null, false), "CRATE");
-        var outside = Area<UIZoomerOutsideClick>("CrateOutside", 0, 0, crate);
+        var outside = Area<UIZoomerOutsideClick>("CrateOutside", 0, 300, crate);
         var cond = crate.gameObject.AddComponent<UIZoomerHideCondition>();
         cond.onHideZoomer.AddListener(crate.Hide);
         cond.dependObj = new[] { IT.SCENE1_ROPE, IT.SCENE1_TREE_BRANCH }.Select((t, i) =>
@@ -106,6 +106,8 @@ public class HudTestsG
         drag.onDragEnd.AddListener(leaflet.CheckPosition);
         back.onClick.AddListener(leaflet.GiveItems);
         Prefab(IT.SCENE8_LEAFLET).zoomerPrefab = lp;
+        var part = Prefab(IT.SCENE3_LEAFLET_PAGE);
+        part.combinesWithType = IT.SCENE8_LEAFLET_COVER; part.resultItemType = IT.SCENE8_LEAFLET;
         var np = Host.Prefab("PasswordNote");
         Go("NoteOutside", np).AddComponent<UIZoomerOutsideClick>();
         Zoomer(np, "NOTE").onHideEnd.AddListener(np.AddComponent<PasswordNoteZoomer>().OnZoomerClose);
@@ -120,6 +122,20 @@ public class HudTestsG
         Host.Click(z.GetComponentInChildren<Button>().gameObject); Host.Frame(); // give the parts back
         Assert.True(z == null);
         Assert.True(Has(IT.SCENE3_LEAFLET_PAGE) && Has(IT.SCENE8_LEAFLET_COVER));
+
+        // Given back over an open zoomer: that one keeps the focus, and the hint button answers for it.
+        ProfileManager.Instance.currentProfile.gameMode = GameMode.NORMAL; ui.uiHintButton.Init();
+        HintManager.Instance.sceneHintsSOs = new HintsListScriptableObject[0];
+        Host.Click(Find("NewItemCloseButton")); Host.Frame();
+        Host.Click(area.gameObject); Host.Run(0.6f);
+        Host.Click(Inv.GetInventoryItem(IT.SCENE8_LEAFLET_COVER).gameObject); Host.Frame();
+        Host.Click(Inv.GetInventoryItem(IT.SCENE3_LEAFLET_PAGE).gameObject); Host.Run(0.6f); // combined: the leaflet opens
+        z = Object.FindObjectOfType<LeafletZoomer>();
+        Host.Click(z.GetComponentInChildren<Button>().gameObject); Host.Frame();
+        Assert.Same(crate, ui.zoomerInFocus);
+        Host.Run(60.1f); Host.Click(Find("HintButton")); Host.Frame();
+        Assert.Equal("There is nothing left to do here. Close this view and look around.", ui.uiInfoPopUp.messageText.text);
+        Host.Click(outside.gameObject); Host.Run(0.6f);
 
         Host.Click(takeLeaflet.gameObject); Host.Run(0.6f);
         z = Object.FindObjectOfType<LeafletZoomer>();
