@@ -339,16 +339,16 @@ static class Program
 			var p = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
 			if (p.Length == 0) continue;
 			Console.WriteLine("> " + line.Trim());
-			GameObject g = p.Length > 1 ? Find(p[1]) : null;
+			GameObject g = p.Length > 1 ? Find(p[1], p[0] != "type" && p.Length > 2 ? p[2] : null) : null;
 			float seconds = 1;
 			switch (p[0])
 			{
 				case "click" when g != null && g.activeInHierarchy: Host.Click(g); break;
-				case "type" when g != null && p.Length > 2 && g.GetComponent<InputField>() is InputField f && f.IsInteractable():
+				case "type" when g != null && g.activeInHierarchy && p.Length > 2 && g.GetComponent<InputField>() is InputField f && f.IsInteractable():
 					f.text = p[2];
 					f.onEndEdit.Invoke(f.text);
 					break;
-				case "type" when g != null && p.Length > 2 && g.GetComponent<Slider>() is Slider s && s.IsInteractable()
+				case "type" when g != null && g.activeInHierarchy && p.Length > 2 && g.GetComponent<Slider>() is Slider s && s.IsInteractable()
 					&& float.TryParse(p[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float v):
 					s.value = v;
 					break;
@@ -367,9 +367,11 @@ static class Program
 	}
 
 	// By name, an active object first; else a shown text (a profile row's name, say).
-	static GameObject Find(string name)
+	// Given a row's shown text, only inside that row (the text's parent): "click DeleteButton Bob".
+	static GameObject Find(string name, string row = null)
 	{
-		var all = Object.FindObjectsOfType<Transform>().Select(t => t.root).Distinct()
+		var all = (row == null ? Object.FindObjectsOfType<Transform>().Select(t => t.root).Distinct()
+			: Object.FindObjectsOfType<Text>().Where(t => t.text == row).Select(t => t.transform.parent ?? t.transform))
 			.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject).ToList();
 		return all.FirstOrDefault(g => g.activeInHierarchy && g.name == name) ?? all.FirstOrDefault(g => g.name == name)
 			?? all.FirstOrDefault(g => g.activeInHierarchy && g.GetComponent<Text>()?.text == name);
