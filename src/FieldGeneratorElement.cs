@@ -93,7 +93,7 @@ public class FieldGeneratorElement : MonoBehaviour
 	{
         CursorManager.Instance.SetDefaultCursor();
 
-	    // State and special status are written to the profile before the load, so the next scene reads them.
+	    // State and special status are saved before the load, so the next scene reads them.
 	    SceneStateManager.Instance.SetState(objectCode, gameObject.activeSelf, true);
 		SceneStateManager.Instance.SetSpecialState(specStatus);
 

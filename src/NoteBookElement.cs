@@ -40,7 +40,7 @@ public class NoteBookElement : MonoBehaviour
 
     public void FoldPage()
     {
-        // Folding only works in NORMAL status, but unfolding has no such check.
+        // Folding only works in NONE status, but unfolding has no such check.
         if (SceneUIManager.Instance.sceneStatus != SceneUIStatus.NONE) return;
 
         pageObject.SetActive(false);

@@ -103,7 +103,11 @@ public class UIJournal : UIZoomer
                 GameObject itemObject = (GameObject)Instantiate(journalPrefabs[i]);
 
 				items.Add (itemObject.GetComponent<UIJournalItem> ());
-				if (items [items.Count - 1] is UIJournalPage page) page.Init (this);
+				UIJournalPage page = itemObject.GetComponent<UIJournalPage> ();
+				if (page != null)
+				{
+					page.Init (this);
+				}
 
 				// The side comes from the item's position in the list, so the list order is the
 				// page layout.

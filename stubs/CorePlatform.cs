@@ -41,7 +41,7 @@ namespace UnityEngine
         public static void Save() => File.WriteAllText(path, JsonSerializer.Serialize(S));
     }
 
-    public enum KeyCode { None = 0, Escape = 27, Alpha1 = 49 }
+    public enum KeyCode { Escape = 27, Alpha1 = 49 }
 
     public static class Input
     {
@@ -95,7 +95,6 @@ namespace UnityEngine
             if (!quiet) Console.WriteLine(kind + message);
         }
         public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
         public static void LogWarning(object message) { if (!quiet) Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) => Write("Error: ", message);
         public static void LogException(Exception e) => Write("Exception: ", e);

@@ -16,8 +16,6 @@ namespace StandIn
 
         public static void MoveTo(Vector2 position) => pointerQueue.Add(() => Move(position, Hit(position)));
         public static void Hover(GameObject target) => pointerQueue.Add(() => Move(Centre(target), target));
-        public static void Press(Vector2 position) => pointerQueue.Add(() => Down(position, Hit(position)));
-        public static void Release() => pointerQueue.Add(() => Up(Hit(pointer)));
         // A click presses in the input phase and releases after LateUpdate, so Update sees the press
         // before the click is handled, as when the engine gets the release in a later frame.
         public static void Click(Vector2 position) => pointerQueue.Add(() => { Down(position, Hit(position)); releaseQueue.Add(() => Up(Hit(position))); });

@@ -10,7 +10,7 @@ public class iTween : MonoBehaviour
 {
     public enum EaseType { linear, easeOutCubic, easeInOutCubic }
 
-    bool vector, started, done;
+    bool vector, begun, done;
     Vector2 from, to;
     float time, delay, elapsed;
     EaseType ease;
@@ -54,9 +54,9 @@ public class iTween : MonoBehaviour
         if (done) return;
         elapsed += Time.deltaTime;
         if (elapsed < delay) return;
-        if (!started)
+        if (!begun)
         {
-            started = true;
+            begun = true;
             if (onstart != null) gameObject.SendMessage(onstart);
             if (done) return;
         }
