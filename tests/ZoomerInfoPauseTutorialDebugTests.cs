@@ -4,12 +4,13 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
+using static Stage;
 using Object = UnityEngine.Object;
 using IT = ItemType;
 
 // Jobs 20, 21, 24, 26, 27 in a level of example/Program.cs (persistent HUD), the job's own scene
 // objects added after the load.
-public class HudTestsG
+public class ZoomerInfoPauseTutorialDebugTests
 {
     // Menu first (it holds the persistent managers), a profile, then the level.
     static void Level(string scene = "Scene_1_1")
@@ -20,7 +21,6 @@ public class HudTestsG
         Application.LoadLevel(scene); Host.Frame();
     }
 
-    static GameObject Find(string name) => Host.HierarchyOrder().Last(g => g.name == name);
     static InventoryManager Inv => InventoryManager.Instance;
     static Item Prefab(IT t) => Inv.itemPrefabs.Select(p => p.GetComponent<Item>()).First(i => i.itemType == t);
     static bool Has(IT t) => Inv.HasItem(t);
@@ -31,20 +31,6 @@ public class HudTestsG
         g.SetActive(active);
         if (parent != null) g.transform.SetParent(parent is GameObject p ? p.transform : ((Component)parent).transform, false);
         return g;
-    }
-    static T Area<T>(string name, float x, float y, object parent = null) where T : Component
-    {
-        var g = Go(name, parent);
-        g.AddComponent<Image>();
-        ((RectTransform)g.transform).anchoredPosition = new Vector2(x, y);
-        return g.AddComponent<T>();
-    }
-    static UIZoomer Zoomer(GameObject g, string code)
-    {
-        var z = g.AddComponent<UIZoomer>();
-        z.canvasGroup = g.AddComponent<CanvasGroup>();
-        z.zoomerCode = code;
-        return z;
     }
     static PointerClieckAreaGrabItem Grab(IT t, float x)
     {
@@ -58,7 +44,7 @@ public class HudTestsG
     {
         Level();
         var ui = SceneUIManager.Instance;
-        var crate = Zoomer(Go("CrateZoomer", null, false), "CRATE");
+        var crate = Zoomer<UIZoomer>(Go("CrateZoomer", null, false), "CRATE");
         var outside = Area<UIZoomerOutsideClick>("CrateOutside", 0, 300, crate);
         var cond = crate.gameObject.AddComponent<UIZoomerHideCondition>();
         cond.onHideZoomer.AddListener(crate.Hide);
@@ -98,7 +84,7 @@ public class HudTestsG
         var drag = Go("Cover", lp).AddComponent<DraggableItem>();
         var back = Go("GiveBack", lp).AddComponent<Button>();
         var leaflet = lp.AddComponent<LeafletZoomer>();
-        leaflet.uiZoomer = Zoomer(lp, "LEAFLET");
+        leaflet.uiZoomer = Zoomer<UIZoomer>(lp, "LEAFLET");
         leaflet.firstItem = IT.SCENE3_LEAFLET_PAGE; leaflet.secondItem = IT.SCENE8_LEAFLET_COVER;
         leaflet.coverRectTransform = (RectTransform)drag.transform;
         leaflet.winCondition = new Vector2(200, 100);
@@ -110,7 +96,7 @@ public class HudTestsG
         part.combinesWithType = IT.SCENE8_LEAFLET_COVER; part.resultItemType = IT.SCENE8_LEAFLET;
         var np = Host.Prefab("PasswordNote");
         Go("NoteOutside", np).AddComponent<UIZoomerOutsideClick>();
-        Zoomer(np, "NOTE").onHideEnd.AddListener(np.AddComponent<PasswordNoteZoomer>().OnZoomerClose);
+        Zoomer<UIZoomer>(np, "NOTE").onHideEnd.AddListener(np.AddComponent<PasswordNoteZoomer>().OnZoomerClose);
         Prefab(IT.SCENE10_NOTE_WITH_PASS).zoomerPrefab = np;
         var takeLeaflet = Grab(IT.SCENE8_LEAFLET, -300);
 
@@ -247,8 +233,8 @@ public class HudTestsG
         combine.itemType1 = IT.SCENE1_ROPE; combine.itemType2 = IT.SCENE1_TREE_BRANCH;
         var use = Step<UITutUseElement>("TutUse", tut);
         use.targetObjectCode = "TREE"; use.itemType = IT.SCENE1_ROPE_AND_BRANCH;
-        Area<Button>("TutNo", 100, 0, dialog).onClick.AddListener(dialog.AddComponent<UITutorialDialog>().OnNoClick);
-        Area<Button>("TutYes", -100, 0, dialog).onClick.AddListener(Next(dialog.transform, drag));
+        Area<Button>("TutNo", 100, 0, dialog.transform).onClick.AddListener(dialog.AddComponent<UITutorialDialog>().OnNoClick);
+        Area<Button>("TutYes", -100, 0, dialog.transform).onClick.AddListener(Next(dialog.transform, drag));
         drag.onBeginDrag.AddListener(Next(drag, grab));
         grab.onGrabItem.AddListener(Next(grab, combine));
         combine.onCombine.AddListener(Next(combine, use));
@@ -365,8 +351,8 @@ public class HudTestsG
     {
         Level();
         var ui = SceneUIManager.Instance;
-        UIZoomer a = Zoomer(Go("A", null, false), "A"), b = Zoomer(Go("B", null, false), "B");
-        a.Show(); b.Show(); a.Show(); Zoomer(Go("Plain", null, false), "").Show(); Host.Run(0.6f);
+        UIZoomer a = Zoomer<UIZoomer>(Go("A", null, false), "A"), b = Zoomer<UIZoomer>(Go("B", null, false), "B");
+        a.Show(); b.Show(); a.Show(); Zoomer<UIZoomer>(Go("Plain", null, false), "").Show(); Host.Run(0.6f);
         Assert.Equal(new[] { a, b }, ui.openZoomers);
         b.Hide(); Host.Run(0.6f);
         Assert.Same(a, ui.zoomerInFocus);

@@ -2,54 +2,28 @@ using System.Collections.Generic;
 using System.Linq;
 using StandIn;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Stage;
 
-public class SceneSystemsTestsC
+public class CursorSoundTooltipEffectTests
 {
-    static Texture2D pointer, zoom;
-    static Texture2D[] grab;
-
     static SoundManager.MusicThemeInfo Theme(MusicTheme theme, params AudioClip[] clips) =>
         new SoundManager.MusicThemeInfo { musicTheme = theme, musics = clips };
-
-    // The persistent managers as a scene holds them, its SceneStateManager (scene code S1, playing
-    // the first theme) and its EventSystem.
-    static SoundManager Managers(params SoundManager.MusicThemeInfo[] themes)
-    {
-        if (themes.Length == 0) themes = new[] { Theme(MusicTheme.I_zone_1_10, new AudioClip("theme", 60)) };
-        var sm = Stage.Add<SoundManager>("SoundManager");
-        sm.musicThemePlayer = Stage.Add<MusicThemePlayer>("Music", sm);
-        sm.musicThemeInfos = themes;
-        pointer = Host.Texture("pointer"); zoom = Host.Texture("zoom");
-        grab = new[] { Host.Texture("grab0"), Host.Texture("grab1"), Host.Texture("grab2") };
-        Stage.Add<CursorManager>("CursorManager").cursors = new[] {
-            new CursorManager.CursorInfo { cursorType = CursorType.POINTER, textures = new[] { pointer } },
-            new CursorManager.CursorInfo { cursorType = CursorType.POINTER_ZOOM, textures = new[] { zoom } },
-            new CursorManager.CursorInfo { cursorType = CursorType.POINTER_GRAB, textures = grab, isAnimated = true, animationLength = 0.3f } };
-        Stage.Add<LocalizationManager>("LocalizationManager");
-        Stage.Add<ProfileManager>("ProfileManager");
-        var state = Stage.Add<SceneStateManager>("SceneState");
-        state.sceneCode = "S1"; state.musicTheme = themes[0].musicTheme;
-        Stage.Add<EventSystem>("EventSystem");
-        return sm;
-    }
-
-    static T Area<T>(string name, float x, float y) where T : Component
-    {
-        var g = Stage.Obj(name, null, typeof(Image));
-        ((RectTransform)g.transform).anchoredPosition = new Vector2(x, y);
-        return g.AddComponent<T>();
-    }
 
     [Fact]
     public void Job22_CursorsFollowAreasAnimateAndCursorMode()
     {
         PointerOverAreaCursor door = null; PointerClickAreaChangeCursor crate = null; UIOptionPanelGroup options = null;
+        Texture2D pointer = Host.Texture("pointer"), zoom = Host.Texture("zoom");
+        var grab = new[] { Host.Texture("grab0"), Host.Texture("grab1"), Host.Texture("grab2") };
         Stage.Load(() =>
         {
             Managers();
+            Object.FindObjectOfType<CursorManager>().cursors = new[] {
+                new CursorManager.CursorInfo { cursorType = CursorType.POINTER, textures = new[] { pointer } },
+                new CursorManager.CursorInfo { cursorType = CursorType.POINTER_ZOOM, textures = new[] { zoom } },
+                new CursorManager.CursorInfo { cursorType = CursorType.POINTER_GRAB, textures = grab, isAnimated = true, animationLength = 0.3f } };
             var ui = Stage.Add<SceneUIManager>("SceneUI");
             ui.uiJournal = Stage.Add<UIJournal>("Journal", ui); ui.uiMap = Stage.Add<UIMap>("Map", ui);
             ui.uiJournal.gameObject.SetActive(false); ui.uiMap.gameObject.SetActive(false);
@@ -91,7 +65,9 @@ public class SceneSystemsTestsC
         SoundManager sm = null; AudioSource rain = null; PointerClickAreaPlaySound bellArea = null;
         Stage.Load(() =>
         {
-            sm = Managers(Theme(MusicTheme.I_zone_1_10, a, b), Theme(MusicTheme.MAIN_MENU, menu));
+            Managers();
+            sm = Object.FindObjectOfType<SoundManager>();
+            sm.musicThemeInfos = new[] { Theme(MusicTheme.I_zone_1_10, a, b), Theme(MusicTheme.MAIN_MENU, menu) };
             bellArea = Area<PointerClickAreaPlaySound>("Bell", 100, 100);
             bellArea.audioClip = bell; bellArea.volume = 0.5f;
             rain = Stage.Add<AudioSource>("Rain"); rain.clip = new AudioClip("rain", 1); rain.loop = true;

@@ -4,12 +4,11 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
+using static Stage;
 using J = JournalItemType;
 
-public class HudTestsF
+public class JournalMapHintTests
 {
-    static GameObject Find(string name) => Host.HierarchyOrder().First(g => g.name == name);
-    static void Click(GameObject g) { Host.Click(g); Host.Frame(); }
     static void Wait(float s) => Host.Run(s, 0.1f);
     static bool On(string name) => Find(name).activeSelf;
 
@@ -52,7 +51,6 @@ public class HudTestsF
     static T List<T>(string scene, params HintInfo[] hints) where T : HintsListScriptableObject, new() =>
         new T { sceneCode = scene.ToUpper(), sceneName = scene, bgSprite = Host.Sprite(scene), hints = hints };
     static void Solve(params string[] keys) { foreach (var k in keys) SceneStateManager.Instance.SetSpecialState(k); }
-    static string Text(string key) => LocalizationManager.Instance.GetString(key);
 
     [Fact]
     public void Job17_JournalSidesPagesMarkOwnSpriteAndNextRun()
@@ -158,7 +156,7 @@ public class HudTestsF
         Assert.Equal("Scene_1_2", Application.loadedLevelName);
         Solve("BOX");
         Wait(60.1f); Click(button);
-        Assert.Equal(Text("HINT_NOTHING_TO_DO_IN_SCENE"), Find("InfoText").GetComponent<Text>().text);
+        Assert.Equal("There is nothing left to do here.", Find("InfoText").GetComponent<Text>().text);
         Assert.False(On("ActiveZone")); // NORMAL: no active zones
 
         var puzzle = Stage.Obj("Puzzle"); puzzle.SetActive(false);
@@ -264,7 +262,7 @@ public class HudTestsF
             ui.RegisterZoomer(z);
             Assert.Equal((x != 0, new Vector3(x, 0), (string)null), Next());
         }
-        Assert.Equal(Text("HINT_NOTHING_TO_DO_IN_ZOOMER"), Find("InfoText").GetComponent<Text>().text);
+        Assert.Equal("There is nothing left to do here. Close this view and look around.", Find("InfoText").GetComponent<Text>().text);
         ui.openZoomers.Clear();
         Solve("IN_BOX");
         Assert.Equal((true, new Vector3(1, 0), (string)null), Next());

@@ -6,65 +6,12 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Stage;
 
 // Jobs 29-39: puzzles built as their scenes build them, driven through the stand-in's pointer and frames.
-public class PuzzleTestsA
+public class LockSafeAndDialPuzzleTests
 {
-    // A game scene's managers (sound, cursor, profile, scene state) and event system; with ui, the scene
-    // UI manager and the parts the puzzles reach (journal, map, hint button, info popup).
-    static SceneUIManager Managers(bool ui = false)
-    {
-        var sound = Stage.Add<SoundManager>("Sound");
-        sound.musicThemePlayer = Stage.Add<MusicThemePlayer>("Music", sound);
-        sound.musicThemeInfos = new[] { new SoundManager.MusicThemeInfo { musicTheme = MusicTheme.I_zone_1_10, musics = new[] { new AudioClip("theme", 60) } } };
-        Stage.Add<CursorManager>("Cursor");
-        Stage.Add<ProfileManager>("Profile");
-        var state = Stage.Add<SceneStateManager>("State");
-        (state.sceneCode, state.musicTheme) = ("TEST", MusicTheme.I_zone_1_10);
-        Stage.Add<EventSystem>("EventSystem");
-        if (!ui) return null;
-        Stage.Add<LocalizationManager>("Localization");
-        var m = Stage.Add<SceneUIManager>("SceneUI");
-        m.uiJournal = Hidden<UIJournal>("Journal", m);
-        m.uiJournal.leftPagePos = m.uiJournal.rightPagePos = (RectTransform)m.uiJournal.transform;
-        m.uiMap = Hidden<UIMap>("Map", m);
-        m.mapButton = Stage.Add<Button>("MapButton", m);
-        var hint = m.uiHintButton = Stage.Add<UIHintButton>("Hint", m);
-        hint.uiButton = Stage.Add<Button>("Button", hint);
-        hint.obj = Objs(3, hint);
-        hint.dots = Objs(6, hint);
-        m.uiInfoPopUp = Hidden<UIInfoPopUp>("InfoPopUp", m);
-        m.uiInfoPopUp.canvasGroup = m.uiInfoPopUp.gameObject.AddComponent<CanvasGroup>();
-        m.uiInfoPopUp.messageText = Stage.Add<Text>("Text", m.uiInfoPopUp);
-        return m;
-    }
-
-    static T Hidden<T>(string name, Component parent) where T : Component
-    {
-        var g = Stage.Obj(name, parent);
-        g.SetActive(false);
-        return g.AddComponent<T>();
-    }
-
     static GameObject Off(GameObject g) { g.SetActive(false); return g; }
-
-    static GameObject[] Objs(int n, Component parent) => Enumerable.Range(0, n).Select(i => Stage.Obj("O" + i, parent)).ToArray();
-
-    static UIZoomer Zoomer()
-    {
-        var z = Stage.Add<UIZoomer>("Zoomer");
-        z.canvasGroup = z.gameObject.AddComponent<CanvasGroup>();
-        return z;
-    }
-
-    static Button Btn(string name, Component parent, UnityEngine.Events.UnityAction call)
-    {
-        var b = Stage.Add<Button>(name, parent);
-        b.onClick.AddListener(call);
-        return b;
-    }
-
-    static void Click(Component c) { Host.Click(c.gameObject); Host.Frame(); }
 
     // A dial's knob, dragged to turn it (a drag from the very centre has no direction).
     static void Grip(Component dial) => Stage.Obj("Grip", dial).transform.localPosition = new Vector3(0, -50, 0);
@@ -79,11 +26,9 @@ public class PuzzleTestsA
         Host.Frame();
     }
 
-    static List<(AudioClip clip, float volume)> OneShots => SoundManager.Instance.GetComponent<AudioSource>().oneShots;
-
     // Keypad puzzles: a button per key, each pressing its own string.
     static Dictionary<char, Button> Keypad(Component parent, string keys, Action<string> press) =>
-        keys.ToDictionary(k => k, k => Btn(k.ToString(), parent, () => press(k.ToString())));
+        keys.ToDictionary(k => k, k => Btn(k.ToString(), () => press(k.ToString()), parent));
 
     [Fact]
     public void Job29_DigitalLock_EightDigitsClearDeleteAndWrongCode()
@@ -153,8 +98,8 @@ public class PuzzleTestsA
                 s.chars = new[] { "A", "B", "C" };
                 s.text = Stage.Add<Text>("Text", s);
                 s.passwordElement = pw;
-                up[i] = Btn("Up", s, s.OnUpClick);
-                down[i] = Btn("Down", s, s.OnDownClick);
+                up[i] = Btn("Up", s.OnUpClick, s);
+                down[i] = Btn("Down", s.OnDownClick, s);
             }
             pw.selectors = sel;
             pw.onCorrectPassword.AddListener(() => wins++);
@@ -176,7 +121,7 @@ public class PuzzleTestsA
         Stage.Load(() =>
         {
             Managers();
-            z = Zoomer();
+            z = Zoomer<UIZoomer>(Stage.Obj("Zoomer"));
             seif = Stage.Add<SeifElement>("Safe", z);
             seif.uiZoomer = z; seif.puzzleState = "SAFE_OPEN";
             seif.winCondition = new[] { 3, 9 };
@@ -261,7 +206,7 @@ public class PuzzleTestsA
             a.onRotationEnd.AddListener(p.CheckWinCondition);
             b.onRotationEnd.AddListener(p.CheckWinCondition);
             p.onWinCondition.AddListener(() => wins++);
-            reset = Btn("Reset", p, p.ResetPuzzle);
+            reset = Btn("Reset", p.ResetPuzzle, p);
         });
         Turn(b, 90);
         Assert.Equal((0, 120, 0), (a.Angle, b.Angle, wins));
@@ -280,17 +225,7 @@ public class PuzzleTestsA
         var tune = new AudioClip("tune");
         Stage.Load(() =>
         {
-            m = Managers(true);
-            m.itemsListObject = Stage.Obj("Items", m);
-            m.itemsScrollRect = Stage.Add<ScrollRect>("Scroll", m);
-            m.scrollButtonLeft = Stage.Add<Button>("Left", m);
-            m.scrollButtonRight = Stage.Add<Button>("Right", m);
-            m.uiNewItem = Hidden<UINewItem>("NewItem", m);
-            m.uiNewItem.itemImage = Stage.Add<Image>("Icon", m.uiNewItem);
-            m.uiNewItem.itemNameText = Stage.Add<Text>("Name", m.uiNewItem);
-            var info = Host.Prefab("MusicInfo");
-            info.AddComponent<Item>().itemType = ItemType.SCENE23_MUSIC_INFO;
-            Stage.Add<InventoryManager>("Inventory").itemPrefabs = new[] { info };
+            m = Managers(true, ItemType.SCENE23_MUSIC_INFO);
             box = Stage.Add<MusicBoxElement>("Box");
             box.boxAnimator = Stage.Obj("Lid", box, typeof(Animator)).GetComponent<Animator>();
             box.pinsAnimator = Stage.Obj("Pins", box, typeof(Animator)).GetComponent<Animator>();
@@ -305,12 +240,12 @@ public class PuzzleTestsA
                 c.numberImage = Stage.Add<Image>("Digits", c);
                 c.onNumberChange.AddListener(box.CheckWinCondition);
             }
-            up0 = Btn("Up", cells[0], () => cells[0].TurnNumber(1));
-            down4 = Btn("Down", cells[4], () => cells[4].TurnNumber(-1));
+            up0 = Btn("Up", () => cells[0].TurnNumber(1), cells[0]);
+            down4 = Btn("Down", () => cells[4].TurnNumber(-1), cells[4]);
             box.numbers = cells;
             box.onWinCondition.AddListener(() => wins++);
             box.onMusicInfo.AddListener(() => infos++);
-            play = Btn("Play", box, box.PlayMusic);
+            play = Btn("Play", box.PlayMusic, box);
             play.onClick.AddListener(box.AddJournalInfo);
         });
         Assert.Equal(("MusicBox", 1f), (box.boxAnimator.state, box.boxAnimator.normalizedTime));
@@ -337,7 +272,7 @@ public class PuzzleTestsA
         Stage.Load(() =>
         {
             Managers(true);
-            z = Zoomer();
+            z = Zoomer<UIZoomer>(Stage.Obj("Zoomer"));
             ins = Stage.Add<InstrumentElement>("Instrument", z);
             ins.uiZoomer = z; ins.specStatusCode = "INSTRUMENT";
             ins.winCondition = new[] { 2, 0, 1 };
@@ -376,7 +311,7 @@ public class PuzzleTestsA
         Stage.Load(() =>
         {
             m = Managers(true);
-            z = Zoomer();
+            z = Zoomer<UIZoomer>(Stage.Obj("Zoomer"));
             chem = Stage.Add<ChemicalPuzzleElement>("Chemicals", z);
             chem.uiZoomer = z;
             chem.uiZoomerResetObj = Stage.Obj("Reset", z); chem.uiZoomerInfoObj = Stage.Obj("Info", z);
@@ -450,7 +385,7 @@ public class PuzzleTestsA
         Stage.Load(() =>
         {
             Managers(true);
-            z = Zoomer();
+            z = Zoomer<UIZoomer>(Stage.Obj("Zoomer"));
             con = Stage.Add<BoatConsoleElement>("Console", z);
             con.uiZoomer = z; con.uiZoomerInfoObj = Stage.Obj("Info", z); con.submarineSpecialState = "SUB";
             con.boat1 = b1 = (RectTransform)Stage.Obj("Boat1", con).transform;
@@ -499,7 +434,7 @@ public class PuzzleTestsA
             var note = Host.Prefab("Note");
             note.AddComponent<UIJournalItem>().journalItemType = JournalItemType.YGGDRASIL_PUZZLE_NOTE;
             m.uiJournal.journalPrefabs = new[] { note };
-            z = Zoomer();
+            z = Zoomer<UIZoomer>(Stage.Obj("Zoomer"));
             tree = Stage.Add<CoinTreeElement>("Tree", z);
             tree.uiZoomer = z; tree.journalType = JournalItemType.YGGDRASIL_PUZZLE_NOTE;
             tree.uiZoomerResetButtonObj = Stage.Obj("Reset", z); tree.uiZoomerInfoButtonObj = Stage.Obj("InfoButton", z);
@@ -515,7 +450,7 @@ public class PuzzleTestsA
             tree.startCondition = new bool[3];
             tree.winCondition = new[] { true, true, true };
             tree.onWinCondition.AddListener(() => wins++);
-            reset = Btn("ResetPuzzle", tree, tree.ResetPuzzle);
+            reset = Btn("ResetPuzzle", tree.ResetPuzzle, tree);
         });
         void Flip(int i) { Click(coins[i]); coins[i].gameObject.SendMessage("OnAnimationEnd"); }
         tree.SetReady(false);

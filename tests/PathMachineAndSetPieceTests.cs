@@ -5,67 +5,19 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Stage;
 
 // Jobs 40-50: the later puzzles and set pieces, each built as its scene holds it.
-public class PuzzleTestsB
+public class PathMachineAndSetPieceTests
 {
     static GameObject Go(string n, Component p = null, bool on = true) { var g = Stage.Obj(n, p); g.SetActive(on); return g; }
     static GameObject[] Gos(int count, Component p = null, bool on = true) => Enumerable.Range(0, count).Select(i => Go("G" + i, p, on)).ToArray();
-    static T Zoomer<T>(string n, Component p = null, bool on = true) where T : UIZoomer
-    {
-        var z = Add<T>(n, p);
-        z.canvasGroup = z.gameObject.AddComponent<CanvasGroup>();
-        z.gameObject.SetActive(on);
-        return z;
-    }
-    static T Add<T>(string n, Component p = null) where T : Component => Stage.Add<T>(n, p);
-    static Button Btn(string n, UnityAction a, Component p = null) { var b = Add<Button>(n, p); b.onClick.AddListener(a); return b; }
-    static void Tap(Component c) { Host.Click(c.gameObject); Host.Frame(); }
     static bool Spec(string code) => SceneStateManager.Instance.GetSpecialState(code);
     static void SetSpec(string code) => SceneStateManager.Instance.SetSpecialState(code);
     static bool Has(ItemType t) => InventoryManager.Instance.HasItem(t);
     static bool InputOn() => EventSystem.current != null;
     static string Popup() => SceneUIManager.Instance.uiInfoPopUp.gameObject.activeSelf ? SceneUIManager.Instance.uiInfoPopUp.messageText.text : null;
-    static System.Collections.Generic.List<(AudioClip clip, float volume)> Sounds() => SoundManager.Instance.GetComponent<AudioSource>().oneShots;
     static void NoErrors() => Assert.True(Debug.errors.Count == 0, string.Join("\n", Debug.errors));
-
-    // The scene's managers with only the parts the puzzles reach: event system, profile, cursor, sound with
-    // the scene's theme, texts, scene state, inventory (these item prefabs) and the scene UI.
-    static SceneUIManager Managers(params ItemType[] items)
-    {
-        Stage.Obj("EventSystem", null, typeof(EventSystem));
-        var sound = Stage.Obj("Managers", null, typeof(ProfileManager), typeof(CursorManager), typeof(SoundManager), typeof(LocalizationManager)).GetComponent<SoundManager>();
-        sound.musicThemePlayer = Add<MusicThemePlayer>("Music", sound);
-        sound.musicThemeInfos = new[] { new SoundManager.MusicThemeInfo { musicTheme = MusicTheme.MAIN_MENU, musics = new[] { new AudioClip("Theme", 1000) } } };
-        var state = Add<SceneStateManager>("SceneState");
-        state.sceneCode = "SC"; state.musicTheme = MusicTheme.MAIN_MENU;
-        Add<InventoryManager>("Inventory").itemPrefabs = items.Select(t =>
-        {
-            var p = Host.Prefab(t.ToString());
-            p.AddComponent<Image>(); p.AddComponent<CanvasGroup>(); p.AddComponent<Item>().itemType = t;
-            return p;
-        }).ToArray();
-        var ui = Add<SceneUIManager>("SceneUI");
-        var info = ui.uiInfoPopUp = Add<UIInfoPopUp>("Info", ui);
-        info.canvasGroup = info.gameObject.AddComponent<CanvasGroup>(); info.messageText = Add<Text>("Text", info);
-        info.gameObject.SetActive(false);
-        var j = ui.uiJournal = Zoomer<UIJournal>("Journal", ui, false);
-        j.prevObject = Go("Prev", j); j.nextObject = Go("Next", j);
-        j.leftPagePos = (RectTransform)Go("Left", j).transform; j.rightPagePos = (RectTransform)Go("Right", j).transform;
-        ui.uiJournalButton = Add<UIJournalButton>("JournalButton", ui);
-        ui.uiJournalButton.newItemAnim = Go("NewMark", ui.uiJournalButton, false);
-        ui.uiMap = Zoomer<UIMap>("Map", ui, false);
-        ui.mapButton = Add<Button>("MapButton", ui);
-        var h = ui.uiHintButton = Add<UIHintButton>("Hint", ui);
-        h.uiButton = h.gameObject.AddComponent<Button>(); h.obj = Gos(3, h); h.dots = Gos(6, h);
-        ui.itemsListObject = Go("ItemsList", ui); ui.itemsLayerObject = Go("ItemsLayer", ui);
-        ui.itemsScrollRect = Add<ScrollRect>("Scroll", ui);
-        ui.scrollButtonLeft = Add<Button>("Left", ui); ui.scrollButtonRight = Add<Button>("Right", ui);
-        var n = ui.uiNewItem = Add<UINewItem>("NewItem", ui);
-        n.itemNameText = Add<Text>("Name", n); n.itemImage = Add<Image>("Image", n);
-        n.gameObject.SetActive(false);
-        return ui;
-    }
 
     // An ItemDropArea that takes item t; it lies apart at (400, 300) so a pointer there hits it.
     static ItemDropArea DropArea(ItemType t, UnityAction success)
@@ -83,8 +35,8 @@ public class PuzzleTestsB
     {
         if (!Has(t)) InventoryManager.Instance.AddItem(t);
         Host.Frame();
-        Tap(InventoryManager.Instance.GetInventoryItem(t));
-        Tap(area);
+        Click(InventoryManager.Instance.GetInventoryItem(t));
+        Click(area);
     }
 
     [Fact]
@@ -95,8 +47,8 @@ public class PuzzleTestsB
             ConsoleElement con = null; Toggle[] fingers = null; int wins = 0;
             Stage.Load(() =>
             {
-                Managers();
-                var zoomer = Zoomer<UIZoomer>("Zoomer");
+                Managers(true);
+                var zoomer = Zoomer<UIZoomer>(Go("Zoomer"));
                 con = Add<ConsoleElement>("Console", zoomer);
                 con.gameObject.AddComponent<CanvasGroup>();
                 con.uiZoomer = zoomer;
@@ -120,7 +72,7 @@ public class PuzzleTestsB
             for (int round = 0; round < 4 && wins == 0; round++)
             {
                 int shown = System.Array.FindIndex(con.mirrorFingers, f => f.activeSelf);
-                Tap(fingers[!mirror ? round : round > 0 ? shown : (shown + 1) % 4]);
+                Click(fingers[!mirror ? round : round > 0 ? shown : (shown + 1) % 4]);
                 Assert.False(InputOn());
                 if (mirror) con.gameObject.SendMessage("EndMirrorAnimation");
                 con.gameObject.SendMessage("EndHandAnimation");
@@ -146,7 +98,7 @@ public class PuzzleTestsB
         DotsFrameElement frame = null; int wins = 0;
         Stage.Load(() =>
         {
-            Managers();
+            Managers(true);
             frame = Add<DotsFrameElement>("Frame");
             var line = Host.Prefab("Line");
             line.AddComponent<Image>(); line.AddComponent<LineElement>();
@@ -190,8 +142,8 @@ public class PuzzleTestsB
         UIZoomer zoomer = null; PuzzlesElement puzzles = null; HexElement[] hex = null; Slider slider = null; int wins = 0, slid = 0;
         Stage.Load(() =>
         {
-            Managers();
-            zoomer = Zoomer<UIZoomer>("Zoomer", null, false);
+            Managers(true);
+            zoomer = Zoomer<UIZoomer>(Go("Zoomer", null, false));
             puzzles = Add<PuzzlesElement>("Puzzles", zoomer);
             var field = puzzles.hexFieldElement = Add<HexFieldElement>("Field", zoomer);
             puzzles.uiZoomer = field.uiZoomer = zoomer;
@@ -222,14 +174,14 @@ public class PuzzleTestsB
         slider.value = 1;
         Assert.True(early == 0 && slid == 1);
         string Status() => string.Concat(hex.Select(h => h.status.ToString()[0]));
-        void Click(params int[] ks) { foreach (int k in ks) Tap(hex[k]); }
+        void Light(params int[] ks) { foreach (int k in ks) Click(hex[k]); }
         Assert.Equal("CIII", Status());
-        Click(3, 0, 2, 1, 3);
+        Light(3, 0, 2, 1, 3);
         Assert.Equal("OOOI", Status());
         Assert.True(hex[3].idleObject.activeSelf && !hex[3].canvasGroup.interactable && wins == 0);
         puzzles.ResetPuzzle();
         Assert.Equal("CIII", Status());
-        Click(0, 1, 2, 3);
+        Light(0, 1, 2, 3);
         Assert.Equal(1, wins);
         Assert.False(zoomer.isPuzzle);
         NoErrors();
@@ -269,10 +221,10 @@ public class PuzzleTestsB
             ui.rotationSceneBttn = Btn("Rotate", ui.RotateScene); ui.upDownLiftBttn = Btn("UpDown", ui.UpDownLift);
             ui.leftRotBttn = Btn("Left", () => ui.RotateLift(-90)); ui.rightRotBttn = Btn("Right", () => ui.RotateLift(90));
         });
-        void Press(Button b) { Tap(b); Host.Run(1.1f); }
+        void Press(Button b) { Click(b); Host.Run(1.1f); }
         void WalkTo(PathLinkElement tile, PathLinkElement end)
         {
-            Tap(tile); Host.Run(0.5f);
+            Click(tile); Host.Run(0.5f);
             Assert.True(PathElement.currentLink == end && !path.player.isMoving && path.player.transform.parent == end.transform);
         }
         Assert.Equal(c04.transform.position + Vector3.up, path.player.transform.position);
@@ -297,7 +249,7 @@ public class PuzzleTestsB
         TapElement[] taps = null; SinkElement sink = null; Button tap = null; ItemDropArea area = null; int wins = 0, tapEnds = 0;
         Stage.Load(() =>
         {
-            Managers(ItemType.SCENE20_SOAP);
+            Managers(true, ItemType.SCENE20_SOAP);
             var fountain = Add<FauntainElement>("Fountain");
             fountain.winCondition = new[] { true, false, true };
             fountain.onWinCondition.AddListener(() => wins++);
@@ -321,15 +273,15 @@ public class PuzzleTestsB
             tap = Btn("SinkTap", sink.TapAnimationStart, sink);
             area = DropArea(ItemType.SCENE20_SOAP, sink.DropSoap);
         });
-        foreach (int i in new[] { 1, 0, 2 }) Tap(taps[i]);
+        foreach (int i in new[] { 1, 0, 2 }) Click(taps[i]);
         Assert.Equal(0, wins); // the middle tap is open too
         var tapSound = taps[0].GetComponent<AudioSource>();
         Assert.True(tapSound.playedAt >= 0 && tapSound.volume == 0.7f * 0.5f && taps[0].tapOnObject.activeSelf && taps[0].animator.bools["IsOnBool"]);
-        Tap(taps[1]);
+        Click(taps[1]);
         Assert.True(wins == 1 && taps[1].tapOffObject.activeSelf && taps[1].GetComponent<AudioSource>().playedAt < 0);
 
         var water = sink.waterSoundSource.GetComponent<AudioSource>();
-        Tap(tap);
+        Click(tap);
         sink.gameObject.SendMessage("OnTapComplete"); // the tap clip's end
         Assert.True(sink.waterDropArea.activeSelf && sink.animatorWater.bools["isWaterBool"] && water.isPlaying && tapEnds == 1);
         Use(ItemType.SCENE20_SOAP, area);  // the first soap foams
@@ -337,7 +289,7 @@ public class PuzzleTestsB
         SceneUIManager.Instance.SetActiveEventSystem(true); // the foam's end
         Use(ItemType.SCENE20_SOAP, area);  // then a hint, and the soap comes back
         Assert.True(Popup() == "SOAP_1" && Has(ItemType.SCENE20_SOAP));
-        Tap(tap);
+        Click(tap);
         sink.gameObject.SendMessage("OnTapComplete");
         Assert.False(sink.waterDropArea.activeSelf || water.isPlaying);
         NoErrors();
@@ -349,7 +301,7 @@ public class PuzzleTestsB
         FieldGeneratorElement field = null; GeneratorElement gen = null; int offs = 0;
         Stage.Load(() =>
         {
-            Managers();
+            Managers(true);
             field = Add<FieldGeneratorElement>("Field");
             field.onText = Go("On", field); field.offText = Go("Off", field, false); field.anomalyAnim = Go("Anomaly", field);
             field.generatorToggle = Add<Toggle>("Toggle", field);
@@ -364,19 +316,19 @@ public class PuzzleTestsB
         Assert.True(field.generatorToggle.isOn && gen.generatorToggle.isOn);
         foreach (var key in new[] { "BATTERY_1", "BATTERY_2", "BATTERY_1" })
         {
-            Tap(field.generatorToggle);
+            Click(field.generatorToggle);
             Assert.Equal(key, Popup());
             Assert.True(field.generatorToggle.isOn && field.anomalyAnim.activeSelf && field.onText.activeSelf);
         }
         SetSpec("BATTERY_IN");
-        Tap(field.generatorToggle);
-        Tap(field.generatorToggle); // locked once off
+        Click(field.generatorToggle);
+        Click(field.generatorToggle); // locked once off
         Assert.Equal(1, offs);
         Assert.True(!field.generatorToggle.isOn && !field.generatorToggle.interactable && field.offText.activeSelf);
         Assert.False(field.anomalyAnim.activeSelf || field.onText.activeSelf);
-        Tap(gen.generatorToggle);
+        Click(gen.generatorToggle);
         Assert.False(gen.anomalyAnim.activeSelf || gen.onText.activeSelf);
-        Tap(gen.generatorToggle);
+        Click(gen.generatorToggle);
         Assert.True(gen.anomalyAnim.activeSelf && !gen.offText.activeSelf);
         NoErrors();
     }
@@ -388,9 +340,9 @@ public class PuzzleTestsB
         const ItemType slide = ItemType.SCENE25_SLIDE_1;
         Stage.Load(() =>
         {
-            var ui = Managers(slide);
+            var ui = Managers(true, slide);
             (ui.uiJournal.journalPrefabs = new[] { Host.Prefab("SlidePage") })[0].AddComponent<UIJournalItem>().journalItemType = JournalItemType.SLIDE_1;
-            var zoomer = Zoomer<UIZoomer>("ProjectorZoomer");
+            var zoomer = Zoomer<UIZoomer>(Go("ProjectorZoomer"));
             pr = Add<ProjectorElement>("Projector", zoomer);
             pr.projectorZoomer = zoomer; pr.curtainsDownObject = Go("CurtainsDown", null, false);
             pr.screenSpecialState = "SCREEN_DOWN"; pr.screenMessageKeys = new[] { "SCREEN_1" };
@@ -408,7 +360,7 @@ public class PuzzleTestsB
             pr.sliderAnimator = Add<Animator>("Slider", pr);
             pr.sliderAnimator.gameObject.AddComponent<SliderElement>().onRightSlideEnd.AddListener(pr.ShowSlide);
             onOff = Btn("OnOff", pr.OnOnOffClick, pr); screen = Btn("Screen", pr.OnScreenButtonClick, pr);
-            slides = pr.slidesZoomer = Zoomer<UIZoomer>("SlidesZoomer", null, false);
+            slides = pr.slidesZoomer = Zoomer<UIZoomer>(Go("SlidesZoomer", null, false));
             var sz = Add<SliderZoomerElement>("Slides", slides);
             sz.projectorElement = pr; sz.slideObjects = Gos(5, sz, false);
             area = DropArea(slide, () => pr.OnSlideDrop("SC28_SLIDE_1"));
@@ -416,7 +368,7 @@ public class PuzzleTestsB
         Assert.True(lit.gameObject.activeSelf && !dark.gameObject.activeSelf);
         foreach (var key in new[] { "SCREEN_1", "CURTAIN_1", "CURTAIN_2" })
         {
-            Tap(onOff);
+            Click(onOff);
             Assert.Equal(key, Popup());
             SetSpec("SCREEN_DOWN");
         }
@@ -426,7 +378,7 @@ public class PuzzleTestsB
         pr.projectorZoomer.Hide(); Host.Run(0.6f);
         pr.projectorZoomer.Show(); Host.Run(0.6f);
         Assert.True(dark.gameObject.activeSelf && !lit.gameObject.activeSelf && dark.screenEndObject.activeSelf);
-        Tap(onOff);
+        Click(onOff);
         Assert.True(pr.lightObjects[0].activeSelf && pr.buttonOnObject.activeSelf && !pr.buttonOffObject.activeSelf);
         Use(slide, area);
         Assert.True(pr.sliderAnimator.state == "Slider Right" && !InputOn() && !Has(slide));
@@ -434,8 +386,8 @@ public class PuzzleTestsB
         Assert.True(InputOn() && pr.smallSlideObjects[0].activeSelf);
         slides.Show(); Host.Frame();
         Assert.True(slides.GetComponentInChildren<SliderZoomerElement>().slideObjects[0].activeSelf && SceneUIManager.Instance.JournalHasItem(JournalItemType.SLIDE_1));
-        Tap(screen);
-        Assert.True(dark.screenAnimObject.activeSelf && Sounds().Last().clip == dark.audioClip);
+        Click(screen);
+        Assert.True(dark.screenAnimObject.activeSelf && OneShots.Last().clip == dark.audioClip);
         NoErrors();
     }
 
@@ -445,7 +397,7 @@ public class PuzzleTestsB
         SwitchPanelElement panel = null; int wins = 0;
         Stage.Load(() =>
         {
-            Managers();
+            Managers(true);
             panel = Add<SwitchPanelElement>("Panel");
             panel.onSuccess.AddListener(() => wins++);
             panel.redLedObjects = Gos(10, panel); panel.greenLedObjects = Gos(10, panel, false);
@@ -458,7 +410,7 @@ public class PuzzleTestsB
                 return t;
             }).ToArray();
         });
-        void Flip(params int[] ids) { foreach (int i in ids) Tap(panel.switchToggles[i]); }
+        void Flip(params int[] ids) { foreach (int i in ids) Click(panel.switchToggles[i]); }
         Flip(0, 1, 2);
         Assert.True(panel.greenLedObjects[2].activeSelf && !panel.redLedObjects[2].activeSelf && !panel.greenLedObjects[3].activeSelf);
         Flip(5);
@@ -517,8 +469,8 @@ public class PuzzleTestsB
         NoteBookElement nb = null; UIZoomer zoomer = null; ItemDropArea page = null; Button fold = null, unfold = null, coin1 = null; int wins = 0;
         Stage.Load(() =>
         {
-            Managers(ItemType.SCENE14_PENCIL);
-            zoomer = Zoomer<UIZoomer>("NoteBookZoomer", null, false);
+            Managers(true, ItemType.SCENE14_PENCIL);
+            zoomer = Zoomer<UIZoomer>(Go("NoteBookZoomer", null, false));
             nb = Add<NoteBookElement>("NoteBook", zoomer);
             nb.gameObject.AddComponent<UIEnableEventSystem>();
             nb.pageObject = Go("Page", nb); nb.foldedPageObject = Go("Folded", nb, false);
@@ -540,17 +492,17 @@ public class PuzzleTestsB
         });
         zoomer.Show(); Host.Run(0.6f);
         Assert.False(Spec("SC14_PENCIL_HINT"));
-        Tap(fold);
-        Assert.True(nb.foldedPageObject.activeSelf && !nb.pageObject.activeSelf && Sounds().Last().clip == nb.foldPageAudioClip);
-        Tap(unfold);
+        Click(fold);
+        Assert.True(nb.foldedPageObject.activeSelf && !nb.pageObject.activeSelf && OneShots.Last().clip == nb.foldPageAudioClip);
+        Click(unfold);
         Assert.True(nb.pageObject.activeSelf && !nb.foldedPageObject.activeSelf);
         foreach (int coin in new[] { 0, 1 })
         {
-            if (coin == 1) Tap(coin1);
+            if (coin == 1) Click(coin1);
             Use(ItemType.SCENE14_PENCIL, page);
             var drawing = nb.drawingElements[coin];
             Assert.True(drawing.gameObject.activeSelf && nb.pencilAnimObject.activeSelf && !InputOn() && wins == 0);
-            Assert.True(nb.pencilAnimObject.transform.localPosition == drawing.transform.localPosition && Sounds().Last().clip == nb.pencilAudioClip);
+            Assert.True(nb.pencilAnimObject.transform.localPosition == drawing.transform.localPosition && OneShots.Last().clip == nb.pencilAudioClip);
             nb.gameObject.SendMessage("OnStopAnimation"); // the pencil clip's end
             nb.gameObject.SendMessage("EnableEventSystem");
             Assert.True(InputOn() && !nb.coinObjects[coin].activeSelf && Spec(drawing.specialStateCode));
@@ -572,7 +524,7 @@ public class PuzzleTestsB
         var types = new[] { ItemType.SCENE3_LEAFLET_PAGE, ItemType.SCENE21_DIARY, ItemType.SCENE13_FILE_INFO };
         Stage.Load(() =>
         {
-            Managers(types);
+            Managers(true, types);
             notes = Add<NotesElement>("Notes");
             notes.notes = Enumerable.Range(0, 3).Select(i => Add<Text>("Note" + i, notes)).ToArray();
             notes.notes[1].gameObject.SetActive(false); notes.notes[2].gameObject.SetActive(false);
@@ -587,11 +539,11 @@ public class PuzzleTestsB
             f.hiddenSeifSpecialCode = "FILE_CODE"; f.fileItemType = types[2]; f.hintKey = "FILE_HINT";
         });
         int Shown() => System.Array.FindIndex(notes.notes, t => t.gameObject.activeSelf);
-        Tap(next);
+        Click(next);
         Assert.True(Shown() == 1 && notes.prevObject.activeSelf && notes.nextObject.activeSelf);
-        Tap(next);
+        Click(next);
         Assert.True(Shown() == 2 && !notes.nextObject.activeSelf);
-        Tap(prev); Tap(prev);
+        Click(prev); Click(prev);
         Assert.True(Shown() == 0 && !notes.prevObject.activeSelf);
 
         found.SetActive(true);
@@ -610,7 +562,7 @@ public class PuzzleTestsB
         DoorOpenElement door = null; BasketballElement ball = null; Animator handle = null; Button[] buttons = null; int ends = 0;
         Stage.Load(() =>
         {
-            Managers();
+            Managers(true);
             (bars = Add<BarsElement>("Bars")).audioClip = new AudioClip("bars");
             group = Add<CoverGroupElement>("CoverDoor");
             group.upPosition = 300; group.animationTime = 1; group.audioClip = new AudioClip("door");
@@ -635,7 +587,7 @@ public class PuzzleTestsB
             buttons = acts.Select(a => Btn("Button", a)).ToArray();
         });
         Assert.True(handle.state == "DoorHandle" && handle.normalizedTime == 1);
-        for (int i = 0; i < 4; i++) Tap(buttons[i]);
+        for (int i = 0; i < 4; i++) Click(buttons[i]);
         Assert.True(handle.normalizedTime == 0 && ball.maskGroupFrontObject.activeSelf && !ball.maskGroupBackObject.activeSelf);
         SceneUIManager.Instance.SetActiveEventSystem(false);  // as the puzzle behind the bars leaves it
         Object.FindObjectOfType<TriggerElement>().gameObject.SendMessage("OnTriggerEnter", new Collider());
@@ -647,8 +599,8 @@ public class PuzzleTestsB
         float Y(Component c) => c.transform.localPosition.y;
         Assert.Equal(new float[] { -400, 300, -120, 1 }, new[] { Y(bars), Y(group), Y(door.pointer.transform), glow.GetComponent<Image>().color.a });
         Assert.Equal(new float[] { -25, 25, -170, 170 }, new[] { cover.leftObject, cover.rightObject }.Concat(door.doorParts).Select(X));
-        Assert.Equal("bars cover door open", string.Join(" ", Sounds().Select(o => o.clip.name).OrderBy(n => n)));
-        Tap(buttons[4]);
+        Assert.Equal("bars cover door open", string.Join(" ", OneShots.Select(o => o.clip.name).OrderBy(n => n)));
+        Click(buttons[4]);
         Assert.True(ball.handleAnimObject.activeSelf && !ball.maskGroupFrontObject.activeSelf);
         NoErrors();
     }

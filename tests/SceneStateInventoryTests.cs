@@ -5,8 +5,9 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
+using static Stage;
 
-public class SceneTestsE
+public class SceneStateInventoryTests
 {
     static readonly Action Level = Scenes.Level;
 
@@ -22,7 +23,6 @@ public class SceneTestsE
         Load(scene);
     }
     static void Load(string scene) { Application.LoadLevel(scene); Host.Frame(); Host.Frame(); }
-    static GameObject Find(string name) => Host.HierarchyOrder().First(g => g.name == name);
     static T Add<T>(string name, float x = 0, float y = 0) where T : Component
     {
         var g = new GameObject(name, typeof(Image));
@@ -31,7 +31,6 @@ public class SceneTestsE
     }
     static SceneStateManager State => SceneStateManager.Instance;
     static Profile Prof => ProfileManager.Instance.currentProfile;
-    static System.Collections.Generic.List<(AudioClip clip, float volume)> Shots => SoundManager.Instance.GetComponent<AudioSource>().oneShots;
 
     [Fact]
     public void Job12_SceneStateRestoresObjectsAndSpecialStates()
@@ -57,7 +56,7 @@ public class SceneTestsE
         Assert.Equal("Scene_A", Prof.currentSceneName);
         Assert.Contains("Scene_A", PlayerPrefs.GetString("game_info"));
         Assert.True(Find("Door").activeSelf && Find("Sign").activeSelf && !Find("Lamp").activeSelf);
-        Assert.Equal(0.5f * SoundManager.Instance.SoundLevel, Shots.Single(s => s.clip == creak).volume, 4);
+        Assert.Equal(0.35f, OneShots.Single(s => s.clip == creak).volume, 4); // 0.5 at the default sound level 0.7
         Assert.True(State.GetSpecialState("CREAK_PLAYED"));
 
         // The puzzle shuts the door and lights the lamp; then the player leaves and comes back (EXPERT by now).
@@ -73,7 +72,7 @@ public class SceneTestsE
         Assert.False(Find("Door").activeSelf);
         Assert.True(Find("Lamp").activeSelf);
         Assert.False(Find("Sign").activeSelf);
-        Assert.Single(Shots, s => s.clip == creak);
+        Assert.Single(OneShots, s => s.clip == creak);
         Assert.True(State.GetSpecialState("LIGHT_ON") && State.GetSpecialState("HINT_LIGHT") && State.GetSpecialState("DOOR_SHUT"));
 
         Find("Door").SetActive(true);
@@ -100,7 +99,7 @@ public class SceneTestsE
         });
         var keep = new Component[] { ProfileManager.Instance, InventoryManager.Instance, SceneUIManager.Instance, SoundManager.Instance };
         Host.Click(Find("ToB")); Host.Frame();
-        Assert.Equal("indoor", Shots.Last().clip.name);
+        Assert.Equal("indoor", OneShots.Last().clip.name);
         Assert.Equal("Scene_B", Application.loadedLevelName);
         Host.Frame();
         Assert.Equal("SCENE_B", State.sceneCode);
@@ -109,7 +108,7 @@ public class SceneTestsE
         Assert.Single(UnityEngine.Object.FindObjectsOfType<InventoryManager>());
 
         Host.Click(Find("GoA")); Host.Frame(); Host.Frame();
-        Assert.Equal("outdoor", Shots.Last().clip.name);
+        Assert.Equal("outdoor", OneShots.Last().clip.name);
         Assert.Equal("POINTER", Cursor.texture.name);
         Assert.Equal("SCENE_A", State.sceneCode);
         Assert.False(State.GetState("GENERATOR", out _));
@@ -136,7 +135,7 @@ public class SceneTestsE
         Assert.True(Find("NewItem").activeSelf);
         Assert.Equal("SCENE1_ROPE", Find("NewItemName").GetComponent<Text>().text);
         Assert.Equal("[2]", Prof.inventoryJSON);
-        Assert.Equal("grab", Shots.Last().clip.name);
+        Assert.Equal("grab", OneShots.Last().clip.name);
         Host.Click(Find("NewItemCloseButton")); Host.Frame();
         Host.Click(Find("Branch")); Host.Frame();
         Assert.Equal("SCENE1_TREE_BRANCH(Clone)", Bar()[0]);
