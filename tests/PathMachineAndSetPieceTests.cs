@@ -10,11 +10,9 @@ using static Stage;
 // Jobs 40-50: the later puzzles and set pieces, each built as its scene holds it.
 public class PathMachineAndSetPieceTests
 {
-    static GameObject Go(string n, Component p = null, bool on = true) { var g = Stage.Obj(n, p); g.SetActive(on); return g; }
     static GameObject[] Gos(int count, Component p = null, bool on = true) => Enumerable.Range(0, count).Select(i => Go("G" + i, p, on)).ToArray();
     static bool Spec(string code) => SceneStateManager.Instance.GetSpecialState(code);
     static void SetSpec(string code) => SceneStateManager.Instance.SetSpecialState(code);
-    static bool Has(ItemType t) => InventoryManager.Instance.HasItem(t);
     static bool InputOn() => EventSystem.current != null;
     static string Popup() => SceneUIManager.Instance.uiInfoPopUp.gameObject.activeSelf ? SceneUIManager.Instance.uiInfoPopUp.messageText.text : null;
     static void NoErrors() => Assert.True(Debug.errors.Count == 0, string.Join("\n", Debug.errors));

@@ -23,12 +23,6 @@ public class SceneStateInventoryTests
         Load(scene);
     }
     static void Load(string scene) { Application.LoadLevel(scene); Host.Frame(); Host.Frame(); }
-    static T Add<T>(string name, float x = 0, float y = 0) where T : Component
-    {
-        var g = new GameObject(name, typeof(Image));
-        ((RectTransform)g.transform).anchoredPosition = new Vector2(x, y);
-        return g.AddComponent<T>();
-    }
     static SceneStateManager State => SceneStateManager.Instance;
     static Profile Prof => ProfileManager.Instance.currentProfile;
 
@@ -38,9 +32,9 @@ public class SceneStateInventoryTests
         var creak = new AudioClip("creak", 1);
         Play("Scene_A", () =>
         {
-            var door = Add<ApplyLastStatus>("Door"); door.objectCode = "DOOR";
+            var door = Area<ApplyLastStatus>("Door"); door.objectCode = "DOOR";
             var lamp = new GameObject("Lamp");
-            var sw = Add<ApplySpecialStatus>("Switch"); sw.specialStateCode = "LIGHT_ON";
+            var sw = Area<ApplySpecialStatus>("Switch"); sw.specialStateCode = "LIGHT_ON";
             sw.onSpecialStatePresent.AddListener(() => lamp.SetActive(true));
             sw.onSpecialStateMiss.AddListener(() => lamp.SetActive(false));
             sw.gameObject.AddComponent<SetSpecialStatus>().specialStateCode = "LIGHT_ON";
@@ -49,8 +43,8 @@ public class SceneStateInventoryTests
             var watch = door.gameObject.AddComponent<OnEnableElement>();
             watch.onDisableElement.AddListener(() => sw.GetComponent<SetSpecialStatus>().SetSpecialState("DOOR_SHUT"));
             watch.onEnableElement.AddListener(() => remove.RemoveSpecialState("DOOR_SHUT"));
-            var once = Add<PlaySoundOnce>("Creak"); once.audioClip = creak; once.specialKey = "CREAK_PLAYED"; once.volume = 0.5f;
-            Add<ItemSign>("Sign");
+            var once = Area<PlaySoundOnce>("Creak"); once.audioClip = creak; once.specialKey = "CREAK_PLAYED"; once.volume = 0.5f;
+            Area<ItemSign>("Sign");
         });
         Assert.Equal("SCENE_A", State.sceneCode);
         Assert.Equal("Scene_A", Prof.currentSceneName);
@@ -86,16 +80,16 @@ public class SceneStateInventoryTests
     [Fact]
     public void Job13_TransitPlaysSoundLoadsSceneKeepsManagersAndState()
     {
-        Play("Scene_A", () => { var t = Add<PointerClickAreaTransit>("ToB", -300, 100); t.sceneName = "Scene_B"; t.isIndoor = true; });
+        Play("Scene_A", () => { var t = Area<PointerClickAreaTransit>("ToB", -300, 100); t.sceneName = "Scene_B"; t.isIndoor = true; });
         Host.Register("Scene_B", () =>
         {
             Level();
-            var gen = Add<FieldGeneratorElement>("Generator", 0, 100);
+            var gen = Area<FieldGeneratorElement>("Generator", 0, 100);
             gen.onText = new GameObject("On"); gen.offText = new GameObject("Off");
             gen.anomalyAnim = new GameObject("Anomaly");
             gen.generatorToggle = new GameObject("GenToggle", typeof(Image)).AddComponent<Toggle>();
             gen.sceneName = "Scene_A"; gen.objectCode = "GENERATOR"; gen.specStatus = "GENERATOR_SEEN";
-            Add<Button>("GoA", 0, -100).onClick.AddListener(gen.Transit);
+            Area<Button>("GoA", 0, -100).onClick.AddListener(gen.Transit);
         });
         var keep = new Component[] { ProfileManager.Instance, InventoryManager.Instance, SceneUIManager.Instance, SoundManager.Instance };
         Host.Click(Find("ToB")); Host.Frame();
@@ -125,9 +119,9 @@ public class SceneStateInventoryTests
     {
         Play("Scene_A", () =>
         {
-            var give = Add<GiveItem>("RopeSpot", -300, 100); give.itemType = ItemType.SCENE1_ROPE;
+            var give = Area<GiveItem>("RopeSpot", -300, 100); give.itemType = ItemType.SCENE1_ROPE;
             give.gameObject.AddComponent<Button>().onClick.AddListener(give.Give);
-            var branch = Add<PointerClieckAreaGrabItem>("Branch", -100, 100); branch.itemType = ItemType.SCENE1_TREE_BRANCH;
+            var branch = Area<PointerClieckAreaGrabItem>("Branch", -100, 100); branch.itemType = ItemType.SCENE1_TREE_BRANCH;
             branch.onItemGrabbed.AddListener(() => branch.gameObject.SetActive(false));
         });
         Host.Click(Find("RopeSpot")); Host.Frame();
@@ -169,7 +163,6 @@ public class SceneStateInventoryTests
         Assert.Empty(Debug.errors);
     }
 
-    static Item Prefab(ItemType t) => InventoryManager.Instance.itemPrefabs.Select(p => p.GetComponent<Item>()).First(i => i.itemType == t);
     static GameObject Held(ItemType t) => InventoryManager.Instance.GetInventoryItem(t).gameObject;
     const ItemType Rope = ItemType.SCENE1_ROPE, Branch = ItemType.SCENE1_TREE_BRANCH, Note1 = ItemType.SCENE10_NOTE_PART_1, Note2 = ItemType.SCENE7_NOTE_PART_2;
 
@@ -243,18 +236,18 @@ public class SceneStateInventoryTests
         int used = 0;
         Play("Scene_A", () =>
         {
-            var area = Add<ItemDropArea>("Lock", -300, 150);
+            var area = Area<ItemDropArea>("Lock", -300, 150);
             area.requestedItems = new[] { Wants(Rope) };
             area.requestedItems[0].onSuccessDropAction.AddListener(() => used++);
             area.failRequestedItems = new[] { Wants(Branch, "TOO_SHORT", "STILL_TOO_SHORT") };
             var desk = new GameObject("Desk").AddComponent<AllDropAreaElement>();
-            var paper = Add<DraggableItem>("Paper", 300, 150).gameObject;
-            var note = Add<DraggableItem>("NotePiece", 150, 150).gameObject;
+            var paper = Area<DraggableItem>("Paper", 300, 150).gameObject;
+            var note = Area<DraggableItem>("NotePiece", 150, 150).gameObject;
             desk.refs = new[] { paper, note };
-            var slot = Add<NoteDropAreaElement>("Slot", -200, -180); slot.transform.SetParent(desk.transform);
+            var slot = Area<NoteDropAreaElement>("Slot", -200, -180); slot.transform.SetParent(desk.transform);
             slot.droppedObject = note; slot.itemType = Note1;
             slot.onDrop.AddListener(() => { note.SetActive(false); desk.CheckHide(); });
-            var tray = Add<PaperDropAreaElement>("Tray", 200, -180); tray.transform.SetParent(desk.transform);
+            var tray = Area<PaperDropAreaElement>("Tray", 200, -180); tray.transform.SetParent(desk.transform);
             tray.droppedObject = paper; tray.itemType = ItemType.SCENE3_LEAFLET_PAGE;
             tray.onDrop.AddListener(() => { paper.SetActive(false); desk.CheckHide(); });
         });
@@ -295,9 +288,9 @@ public class SceneStateInventoryTests
         Play("Scene_A", () =>
         {
             var room = new GameObject("Room");
-            Add<ApplyLastStatus>("Door").objectCode = "DOOR";
+            Area<ApplyLastStatus>("Door").objectCode = "DOOR";
             Find("Door").transform.SetParent(room.transform);
-            var key = Add<ApplyLastStatus>("Key"); key.objectCode = "KEY"; key.initialState = false;
+            var key = Area<ApplyLastStatus>("Key"); key.objectCode = "KEY"; key.initialState = false;
         });
         Assert.False(Find("Key").activeSelf);
         Find("Room").SetActive(false);
@@ -316,9 +309,9 @@ public class SceneStateInventoryTests
     {
         Play("Scene_A", () =>
         {
-            var give = Add<GiveItem>("Quiet", 300, 150); give.itemType = Rope; give.saveInventory = false;
+            var give = Area<GiveItem>("Quiet", 300, 150); give.itemType = Rope; give.saveInventory = false;
             give.gameObject.AddComponent<Button>().onClick.AddListener(give.Give);
-            var area = Add<ItemDropArea>("Lock", -300, 150);
+            var area = Area<ItemDropArea>("Lock", -300, 150);
             area.requestedItems = new[] { Wants(Branch) };
             area.failRequestedItems = new[] { Wants(Branch, "NEVER") };
         });

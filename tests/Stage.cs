@@ -30,6 +30,15 @@ static class Stage
 
     public static T Add<T>(string name, Component parent = null) where T : Component => Obj(name, parent).AddComponent<T>();
 
+    // An object under a GameObject or a component's object, active or not.
+    public static GameObject Go(string name, object parent = null, bool active = true)
+    {
+        var g = new GameObject(name);
+        g.SetActive(active);
+        if (parent != null) g.transform.SetParent(parent is GameObject p ? p.transform : ((Component)parent).transform, false);
+        return g;
+    }
+
     // A game scene's managers (sound playing one theme, cursor, texts, profile), its SceneStateManager and its
     // EventSystem; with ui, the scene UI with the parts the puzzles reach (info popup, journal, map, hint button,
     // item bar, new item popup) and an inventory of these item prefabs.
@@ -90,7 +99,7 @@ static class Stage
     }
 
     // An Image-backed object at (x, y) holding T.
-    public static T Area<T>(string name, float x, float y, Component parent = null) where T : Component
+    public static T Area<T>(string name, float x = 0, float y = 0, Component parent = null) where T : Component
     {
         var g = Obj(name, parent, typeof(Image));
         ((RectTransform)g.transform).anchoredPosition = new Vector2(x, y);
@@ -101,6 +110,9 @@ static class Stage
 
     // Clicks a GameObject or a component's object, then runs a frame.
     public static void Click(UnityEngine.Object o) { Host.Click(o as GameObject ?? ((Component)o).gameObject); Host.Frame(); }
+
+    public static Item Prefab(ItemType t) => InventoryManager.Instance.itemPrefabs.Select(p => p.GetComponent<Item>()).First(i => i.itemType == t);
+    public static bool Has(ItemType t) => InventoryManager.Instance.HasItem(t);
 
     public static List<(AudioClip clip, float volume)> OneShots => SoundManager.Instance.GetComponent<AudioSource>().oneShots;
 }

@@ -22,16 +22,6 @@ public class ZoomerInfoPauseTutorialDebugTests
     }
 
     static InventoryManager Inv => InventoryManager.Instance;
-    static Item Prefab(IT t) => Inv.itemPrefabs.Select(p => p.GetComponent<Item>()).First(i => i.itemType == t);
-    static bool Has(IT t) => Inv.HasItem(t);
-
-    static GameObject Go(string name, object parent = null, bool active = true)
-    {
-        var g = new GameObject(name);
-        g.SetActive(active);
-        if (parent != null) g.transform.SetParent(parent is GameObject p ? p.transform : ((Component)parent).transform, false);
-        return g;
-    }
     static PointerClieckAreaGrabItem Grab(IT t, float x)
     {
         var g = Area<PointerClieckAreaGrabItem>(t.ToString(), x, 200);
