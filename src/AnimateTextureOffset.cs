@@ -25,6 +25,12 @@ public class AnimateTextureOffset : MonoBehaviour
         // Scrolling starts from the offset the material already has, not from zero.
         offset = material.GetTextureOffset(texName);
     }
+
+    void OnDestroy()
+    {
+        // The copy made in Awake is this component's own, so it goes with it.
+        Destroy(material);
+    }
 	
 	void Update () {
         // The offset grows without bound; speed is in texture units per second.

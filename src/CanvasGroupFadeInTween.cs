@@ -43,6 +43,9 @@ public class CanvasGroupFadeInTween : MonoBehaviour
 		}
 		
 		canvasGroup.alpha = 0;
+		// A completed fade-out left input off; the shown object takes input again.
+		canvasGroup.interactable = true;
+		canvasGroup.blocksRaycasts = true;
 		
 		// iTween calls the onupdate and oncomplete methods by name, so renaming them breaks the
 		// tween without a compile error.

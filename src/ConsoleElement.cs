@@ -84,6 +84,8 @@ public class ConsoleElement : MonoBehaviour
     {
         animatorMirror.Play("mirror_hide", 0, 1);
 
+        // A finger already shown, e.g. on re-enable, is hidden first so only one shows.
+        mirrorFingers[fingerActive].SetActive(false);
         fingerActive = GetRandomFinger(0) - 1;
         mirrorFingers[fingerActive].SetActive(true);
     }

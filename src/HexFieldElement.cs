@@ -24,7 +24,12 @@ public class HexFieldElement : MonoBehaviour
         hexes = hexesRoot.GetComponentsInChildren<HexElement>(true);
 
         for (int i = 0; i < hexes.Length; i++)
+        {
+            // A lit cell that cannot be dimmed goes back to selectable, the state it was lit from.
+            if (!hexes[i].canBeIdle && hexes[i].status == HexElement.Status.ON)
+                hexes[i].SetClickState();
             hexes[i].SetIdleState();
+        }
 
         for (int i = 0; i < startingHexes.Length; i++)
             startingHexes[i].SetClickState();

@@ -31,8 +31,8 @@ public class InstrumentElement : MonoBehaviour
                 onWinCondition.Invoke();
         }
     
-        // After a win wIdx passes the end, so the next press would index past winCondition.
-        wIdx++;
+        // After a win progress starts again from the first entry.
+        wIdx = (wIdx + 1) % winCondition.Length;
     }
 
     public void SetPuzzleActive()

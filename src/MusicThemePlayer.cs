@@ -12,6 +12,7 @@ public class MusicThemePlayer : MonoBehaviour {
 	private SoundManager.MusicThemeInfo currentMusicThemeInfo;
 
 	private bool isFading = false;
+	private bool isStopped = false;
 
 	public float volume {
 		set {
@@ -35,6 +36,7 @@ public class MusicThemePlayer : MonoBehaviour {
 		}
 
 		currentMusicThemeInfo = musicThemeInfo;
+		isStopped = false;
 
 		if (musicThemeInfo.musics.Length > 1) {
 
@@ -89,6 +91,7 @@ public class MusicThemePlayer : MonoBehaviour {
 	}
 
 	public void Stop() {
+		isStopped = true;
 		iTween.ValueTo(gameObject, iTween.Hash("from", audioSource.volume, 
 			"to", 0, 
 			"time", 0.5f,
@@ -102,8 +105,8 @@ public class MusicThemePlayer : MonoBehaviour {
 	}
 
 	private void CheckMusic() {
-		// With music off or during a fade, a finished track is not replaced.
-		if (SoundManager.Instance.MusicLevel < 0.01f || isFading) {
+		// With music off, paused or stopped, or during a fade, a finished track is not replaced.
+		if (SoundManager.Instance.MusicLevel < 0.01f || isFading || isStopped) {
 			return;
 		}
 
@@ -125,14 +128,16 @@ public class MusicThemePlayer : MonoBehaviour {
 	}
 
 	public void Pause() {
+		isStopped = true;
 		audioSource.Pause();
 	}
 
 	/// <summary>
-	/// Only unmutes; a paused source stays paused.
+	/// Unmutes and ends a Pause or Stop; a paused source stays paused, so the next track starts.
 	/// </summary>
 	public void Resume() {
 		audioSource.mute = false;
+		isStopped = false;
 	}
 
 }

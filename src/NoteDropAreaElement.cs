@@ -22,9 +22,8 @@ public class NoteDropAreaElement : MonoBehaviour, IDropHandler, IPointerEnterHan
 			return;
 		}
 
-		// Assumes a drag is in progress; currentDraggableItem is dereferenced without a null
-		// check.
-		if (DraggableItem.currentDraggableItem.gameObject.GetInstanceID() != droppedObject.GetInstanceID()) {
+		// A drop from a drag that is no draggable item is ignored.
+		if (DraggableItem.currentDraggableItem == null || DraggableItem.currentDraggableItem.gameObject.GetInstanceID() != droppedObject.GetInstanceID()) {
 			return;
 		}
 

@@ -15,9 +15,9 @@ public class PaperDropAreaElement : MonoBehaviour, IDropHandler, IPointerEnterHa
 
     public void OnDrop(PointerEventData eventData)
     {
-        // Compares against whatever is being dragged right now; drops of any other object are
-        // ignored.
-        if (DraggableItem.currentDraggableItem.gameObject.GetInstanceID() != droppedObject.GetInstanceID())
+        // Compares against whatever is being dragged right now; drops of any other object, or of
+        // a drag that is no draggable item, are ignored.
+        if (DraggableItem.currentDraggableItem == null || DraggableItem.currentDraggableItem.gameObject.GetInstanceID() != droppedObject.GetInstanceID())
         {
             return;
         }

@@ -51,6 +51,12 @@ public class PlayerElement : MonoBehaviour
             PathElement.CheckSpecialCases(PathElement.currentLink, path[0]);
             isMoving = true;
         }
+        else if (isMoving)
+        {
+            // No route while between tiles: the player walks back to the tile it left.
+            path.Add(PathElement.currentLink);
+            target = PathElement.currentLink.transform.position + Vector3.up;
+        }
     }
 
     private void CheckNextWayPoint()

@@ -55,7 +55,8 @@ public class SeifWheelElement : MonoBehaviour, IEventSystemHandler, IBeginDragHa
         float angle = GetAngle(eventData.position);
 
         // Small pointer moves build up here until they add up to more than one step.
-        cumulativeDelta += angle - startDragAngle;
+        // DeltaAngle keeps a move across 0/360 a small step, not almost a full turn.
+        cumulativeDelta += Mathf.DeltaAngle(startDragAngle, angle);
 
         if (Mathf.Abs(cumulativeDelta) > step)
         {

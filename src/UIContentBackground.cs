@@ -35,7 +35,7 @@ public class UIContentBackground : MonoBehaviour {
 		canvasGroup.interactable = false;
 		
 		iTween.ValueTo(gameObject, iTween.Hash("from", _rectTransform.offsetMax.y, "to", topClosedPosition, "time", 0.5f, "easetype", iTween.EaseType.easeOutCubic, "onupdate", "UpdateTopValue", "oncomplete", "OnCloseEnd"));
-		iTween.ValueTo(gameObject, iTween.Hash("from", _rectTransform.anchoredPosition.y, "to", bottomClosedPosition, "time", 0.5f, "easetype", iTween.EaseType.easeOutCubic, "onupdate", "UpdateBottomValue"));
+		iTween.ValueTo(gameObject, iTween.Hash("from", -_rectTransform.offsetMin.y, "to", bottomClosedPosition, "time", 0.5f, "easetype", iTween.EaseType.easeOutCubic, "onupdate", "UpdateBottomValue"));
 	}
 
 

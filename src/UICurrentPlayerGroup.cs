@@ -13,6 +13,8 @@ public class UICurrentPlayerGroup : MonoBehaviour {
 		// Raycasts block at once, but interactable waits for OnShowEnd so clicks are ignored
 		// mid-fade.
 		canvasGroup.blocksRaycasts = true;
+		// A running fade-out is stopped, so its end cannot turn raycasts off after this show.
+		iTween.Stop(gameObject);
 		iTween.ValueTo(gameObject, iTween.Hash("from", canvasGroup.alpha, "to", 1, "time", 0.5f, "easetype", iTween.EaseType.easeOutCubic, "onupdate", "UpdateAlpha", "oncomplete", "OnShowEnd"));
 
 	}

@@ -102,7 +102,7 @@ public class UIMapLocationButton : MonoBehaviour, IPointerEnterHandler, IPointer
 			return;
 		}
 
-		jobToDoObject.SetActive(value);
+		jobToDoObject.SetActive(!value);
 		
 	}
 }

@@ -19,6 +19,8 @@ public class UIPanelGroup : MonoBehaviour {
 		// Raycasts block at once so clicks cannot pass through during fade-in.
 		canvasGroup.blocksRaycasts = true;
 
+		// A running fade-out is stopped, so its end cannot turn raycasts off after this show.
+		iTween.Stop(gameObject);
 		iTween.ValueTo(gameObject, iTween.Hash("from", canvasGroup.alpha, "to", 1, "time", 0.5f, "easetype", iTween.EaseType.easeOutCubic, "onupdate", "UpdateAlpha", "oncomplete", "OnShowEnd"));
 
 	}

@@ -113,7 +113,7 @@ public class JournalMapHintTests
         Click(Find("MapButton")); Wait(0.6f);
         Assert.Equal(new[] { true, true, false }, Available());
         Assert.Equal(new[] { false, true }, places.Take(2).Select(p => p.youAreHereObject.activeSelf));
-        Assert.Equal(new[] { false, true }, places.Take(2).Select(p => p.jobToDoObject.activeSelf));
+        Assert.Equal(new[] { true, false }, places.Take(2).Select(p => p.jobToDoObject.activeSelf)); // to do only where hints are left
         Click(places[1].gameObject); Host.Frame(); // you are here: nothing
         Assert.Equal("Scene_1_2", Application.loadedLevelName);
         Click(places[0].gameObject); Host.Frame();
