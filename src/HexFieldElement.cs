@@ -25,10 +25,11 @@ public class HexFieldElement : MonoBehaviour
 
         for (int i = 0; i < hexes.Length; i++)
         {
-            // A lit cell that cannot be dimmed goes back to selectable, the state it was lit from.
-            if (!hexes[i].canBeIdle && hexes[i].status == HexElement.Status.ON)
-                hexes[i].SetClickState();
+            // All are dimmed, also cells that cannot be dimmed in play, so a reset clears them too.
+            bool canBeIdle = hexes[i].canBeIdle;
+            hexes[i].canBeIdle = true;
             hexes[i].SetIdleState();
+            hexes[i].canBeIdle = canBeIdle;
         }
 
         for (int i = 0; i < startingHexes.Length; i++)

@@ -84,6 +84,12 @@ public class CursorSoundTooltipEffectTests
         Assert.Equal(0.7f, music.volume, 4); // faded back in to the stored music level
         Host.Run(2.5f); // the track ends: the next one
         Assert.Same(first == a ? b : a, music.clip);
+        sm.musicThemePlayer.Pause(); Host.Run(1.2f); // a pause holds: no next track
+        Assert.Equal((false, first == a ? b : a), (music.isPlaying, music.clip));
+        sm.musicThemePlayer.Resume(); Host.Run(1.2f);
+        Assert.True(music.isPlaying);
+        sm.musicThemePlayer.Stop(); Host.Run(1.5f); // and so does a stop
+        Assert.False(music.isPlaying);
 
         var oneShots = sm.GetComponent<AudioSource>().oneShots;
         Host.Click(bellArea.gameObject); Host.Frame();
@@ -176,6 +182,8 @@ public class CursorSoundTooltipEffectTests
         Host.Run(0.6f);
         Assert.Equal(new Vector2(100, 50), ((RectTransform)move.transform).anchoredPosition);
         Assert.Equal(11, ended);
+        Host.Click(play.gameObject); Host.Run(0.6f); // shown again after its fade-out: takes input again
+        Assert.True(group.interactable && group.blocksRaycasts);
         Assert.Empty(Debug.errors);
     }
 

@@ -180,7 +180,9 @@ public class LockSafeAndDialPuzzleTests
         Turn(wheel, 170); Turn(wheel, 160);   // on round to 90 again
         Assert.True(locks[0].isOpen);
         Assert.Equal(0, wins);
-        Turn(wheel, -60);
+        Turn(wheel, -90); Turn(wheel, -5);   // under one step across 0: no turn, lock 0 stays open
+        Assert.True(locks[0].isOpen);
+        Turn(wheel, -165); Turn(wheel, -160);
         Assert.Equal((30, true, 1), (wheel.Angle, locks[1].isOpen, wins));
         Assert.Equal(300f, locks[1].rotRectTransform.localEulerAngles.z, 3);
         Assert.Empty(Debug.errors);
@@ -299,6 +301,8 @@ public class LockSafeAndDialPuzzleTests
         Play(2, 0, 1);
         Assert.Equal(1, wins);
         Assert.Equal((false, true), (keys[1].onObj.activeSelf, keys[1].offObj.activeSelf));
+        Play(2, 0, 1);   // played again after the win: starts over
+        Assert.Equal(2, wins);
         Assert.Empty(Debug.errors);
     }
 

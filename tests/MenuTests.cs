@@ -371,6 +371,9 @@ public class MenuTests
         Assert.Equal((250f, -250f), (Rt("ContentBackground").offsetMax.y, Rt("ContentBackground").offsetMin.y));
         Assert.Equal(1f, Alpha("OptionsPanel"));
 
+        Click("ProfilesButton", 0.2f); Click("OptionsButton");   // back before options faded out
+        Assert.Equal(PanelType.OPTIONS, Open);
+        Assert.True(C<CanvasGroup>("OptionsPanel").blocksRaycasts && C<CanvasGroup>("OptionsPanel").interactable);
         Click("ProfilesButton");
         Assert.Equal((PanelType.PROFILES, 0f, 1f), (Open, Alpha("OptionsPanel"), Alpha("ProfilesPanel")));
         Assert.Equal(300f, Rt("MenuBar").anchoredPosition.y);

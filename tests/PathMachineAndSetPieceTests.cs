@@ -66,6 +66,8 @@ public class PathMachineAndSetPieceTests
                     return t;
                 }).ToArray();
             });
+            for (int k = 0; k < 2; k++) { con.gameObject.SetActive(false); con.gameObject.SetActive(true); } // the console shown again
+            Assert.Equal(mirror ? 1 : 0, con.mirrorFingers.Count(f => f.activeSelf));
             // Each pick runs the art's clips: the mirror's end, the hand's, its retract and the mirror's return.
             for (int round = 0; round < 4 && wins == 0; round++)
             {
@@ -162,6 +164,7 @@ public class PathMachineAndSetPieceTests
             hex[0].neighbours = new[] { hex[1], hex[2] }; hex[1].neighbours = new[] { hex[0], hex[2] };
             hex[2].neighbours = new[] { hex[0], hex[1], hex[3] }; hex[3].neighbours = new[] { hex[2] };
             field.startingHexes = new[] { hex[0] };
+            hex[1].canBeIdle = false; // stays offered once offered; a reset still dims it
             slider = Add<Slider>("Slider", zoomer);
             slider.onValueChanged.AddListener(puzzles.OnSliderMove);
         });
@@ -228,6 +231,8 @@ public class PathMachineAndSetPieceTests
         Assert.Equal(c04.transform.position + Vector3.up, path.player.transform.position);
         WalkTo(l0, c04);              // lift at 180, down: not linked
         Press(ui.rightRotBttn);       // 270, down: L4 meets C04
+        Click(l0); Click(c04); Host.Run(0.5f); // its own tile clicked on the way: back there
+        Assert.True(PathElement.currentLink == c04 && !path.player.isMoving);
         WalkTo(l0, l0);
         Press(ui.upDownLiftBttn);     // up, 270: no links
         Assert.Equal(6, path.player.transform.position.y, 3);
