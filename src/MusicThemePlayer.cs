@@ -76,6 +76,12 @@ public class MusicThemePlayer : MonoBehaviour {
 	/// Fades back to MusicLevel; isFading clears at once, while the fade-in is still running.
 	/// </summary>
 	void OnTweenComplete() {
+		// A Pause or Stop during the fade-out leaves the next clip unstarted.
+		if (isStopped) {
+			isFading = false;
+			return;
+		}
+
 		audioSource.Stop();
 		audioSource.clip = music;
 		audioSource.Play();

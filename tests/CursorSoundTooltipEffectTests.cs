@@ -105,6 +105,9 @@ public class CursorSoundTooltipEffectTests
         Application.LoadLevel("Scene_2");
         Host.Run(1.2f);
         Assert.Same(menu, music.clip);
+        sm.musicThemePlayer.Play(sm.musicThemeInfos[0]); Host.Frame();
+        sm.musicThemePlayer.Stop(); Host.Run(1.5f); // stopped while the track changes
+        Assert.Equal((false, menu), (music.isPlaying, music.clip));
         Assert.Empty(Debug.errors);
     }
 
