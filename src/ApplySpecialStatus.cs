@@ -16,11 +16,14 @@ public class ApplySpecialStatus : MonoBehaviour
 	[Header("Action when special state miss")]
 	public UnityEvent onSpecialStateMiss;
 
+	private bool checkedOnAwake;
+
 	/// <summary>
-	/// The same check runs in Awake and in every OnEnable, so the events fire again each time the
-	/// object is re-enabled.
+	/// The same check runs in Awake and in every later OnEnable, so the events fire again each
+	/// time the object is re-enabled.
 	/// </summary>
 	void Awake(){
+		checkedOnAwake = true;
 		if(SceneStateManager.Instance.GetSpecialState(specialStateCode)){
 			if(onSpecialStatePresent!=null){
 				Debug.Log(this.gameObject+" ApplySpecialStatus.onSpecialStatePresent "+specialStateCode);
@@ -37,6 +40,11 @@ public class ApplySpecialStatus : MonoBehaviour
 	}
 
 	void OnEnable(){
+		// The OnEnable that follows Awake would fire the event a second time.
+		if(checkedOnAwake){
+			checkedOnAwake = false;
+			return;
+		}
 		if(SceneStateManager.Instance.GetSpecialState(specialStateCode)){
 			if(onSpecialStatePresent!=null){
 				Debug.Log(this.gameObject+" ApplySpecialStatus.onSpecialStatePresent "+specialStateCode);
