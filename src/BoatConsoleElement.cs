@@ -119,11 +119,11 @@ public class BoatConsoleElement : MonoBehaviour
             time = 1;
 
         // Both boats share one rotation, read from boat1 and written to both in UpdateRotate.
-        float _angle = UtilityTools.NextAngle(boat1.localEulerAngles.z, angle);
+        float targetAngle = UtilityTools.NextAngle(boat1.localEulerAngles.z, angle);
 
         iTween.ValueTo(gameObject, iTween.Hash(
             "from", boat1.localEulerAngles.z,
-            "to", _angle,
+            "to", targetAngle,
             "time", time,
             "easetype", iTween.EaseType.easeOutCubic,
             "onupdate", "UpdateRotate",
@@ -133,7 +133,7 @@ public class BoatConsoleElement : MonoBehaviour
 
     private void MoveTo()
     {
-        float posY = 0;
+        float startPos = 0;
 
         bool hasMovable = false;
 
@@ -146,10 +146,10 @@ public class BoatConsoleElement : MonoBehaviour
                 //check forward
                 if(!HasTopBorder(labyrinth[c1_i,c1_j]))
                 {
-                    posY = (boat1 as RectTransform).anchoredPosition.y;
+                    startPos = (boat1 as RectTransform).anchoredPosition.y;
                     iTween.ValueTo(gameObject, iTween.Hash(
-                        "from", posY,
-                        "to", posY + moveStep,
+                        "from", startPos,
+                        "to", startPos + moveStep,
                         "time", 0.5f,
                         "easetype", iTween.EaseType.easeOutCubic,
                         "onupdate", "MoveToUpDownBoat1",
@@ -163,11 +163,11 @@ public class BoatConsoleElement : MonoBehaviour
                 }
                 if (!HasTopBorder(labyrinth[c2_i, c2_j]))
                 {
-                    posY = (boat2 as RectTransform).anchoredPosition.y;
+                    startPos = (boat2 as RectTransform).anchoredPosition.y;
 
                     iTween.ValueTo(gameObject, iTween.Hash(
-                       "from", posY,
-                       "to", posY + moveStep,
+                       "from", startPos,
+                       "to", startPos + moveStep,
                        "time", 0.5f,
                        "easetype", iTween.EaseType.easeOutCubic,
                        "onupdate", "MoveToUpDownBoat2",
@@ -185,10 +185,10 @@ public class BoatConsoleElement : MonoBehaviour
                 // Move Down
                 if (!HasBottomBorder(labyrinth[c1_i, c1_j]))
                 {
-                    posY = (boat1 as RectTransform).anchoredPosition.y;
+                    startPos = (boat1 as RectTransform).anchoredPosition.y;
                     iTween.ValueTo(gameObject, iTween.Hash(
-                        "from", posY,
-                        "to", posY - moveStep,
+                        "from", startPos,
+                        "to", startPos - moveStep,
                         "time", 0.5f,
                         "easetype", iTween.EaseType.easeOutCubic,
                         "onupdate", "MoveToUpDownBoat1",
@@ -201,11 +201,11 @@ public class BoatConsoleElement : MonoBehaviour
 
                 if (!HasBottomBorder(labyrinth[c2_i, c2_j]))
                 {
-                    posY = (boat2 as RectTransform).anchoredPosition.y;
+                    startPos = (boat2 as RectTransform).anchoredPosition.y;
 
                     iTween.ValueTo(gameObject, iTween.Hash(
-                       "from", posY,
-                       "to", posY - moveStep,
+                       "from", startPos,
+                       "to", startPos - moveStep,
                        "time", 0.5f,
                        "easetype", iTween.EaseType.easeOutCubic,
                        "onupdate", "MoveToUpDownBoat2",
@@ -223,11 +223,10 @@ public class BoatConsoleElement : MonoBehaviour
                 //move to right
                 if (!HasRightBorder(labyrinth[c1_i, c1_j]))
                 {
-                    // posY holds an x value here; the variable is shared by every branch.
-                    posY = (boat1 as RectTransform).anchoredPosition.x;
+                    startPos = (boat1 as RectTransform).anchoredPosition.x;
                     iTween.ValueTo(gameObject, iTween.Hash(
-                        "from", posY,
-                        "to", posY + moveStep,
+                        "from", startPos,
+                        "to", startPos + moveStep,
                         "time", 0.5f,
                         "easetype", iTween.EaseType.easeOutCubic,
                         "onupdate", "MoveToRightLeftBoat1",
@@ -240,11 +239,11 @@ public class BoatConsoleElement : MonoBehaviour
 
                 if (!HasRightBorder(labyrinth[c2_i, c2_j]))
                 {
-                    posY = (boat2 as RectTransform).anchoredPosition.x;
+                    startPos = (boat2 as RectTransform).anchoredPosition.x;
 
                     iTween.ValueTo(gameObject, iTween.Hash(
-                       "from", posY,
-                       "to", posY + moveStep,
+                       "from", startPos,
+                       "to", startPos + moveStep,
                        "time", 0.5f,
                        "easetype", iTween.EaseType.easeOutCubic,
                        "onupdate", "MoveToRightLeftBoat2",
@@ -262,10 +261,10 @@ public class BoatConsoleElement : MonoBehaviour
                 //move to left
                 if (!HasLeftBorder(labyrinth[c1_i, c1_j]))
                 {
-                    posY = (boat1 as RectTransform).anchoredPosition.x;
+                    startPos = (boat1 as RectTransform).anchoredPosition.x;
                     iTween.ValueTo(gameObject, iTween.Hash(
-                        "from", posY,
-                        "to", posY - moveStep,
+                        "from", startPos,
+                        "to", startPos - moveStep,
                         "time", 0.5f,
                         "easetype", iTween.EaseType.easeOutCubic,
                         "onupdate", "MoveToRightLeftBoat1",
@@ -278,11 +277,11 @@ public class BoatConsoleElement : MonoBehaviour
 
                 if (!HasLeftBorder(labyrinth[c2_i, c2_j]))
                 {
-                    posY = (boat2 as RectTransform).anchoredPosition.x;
+                    startPos = (boat2 as RectTransform).anchoredPosition.x;
 
                     iTween.ValueTo(gameObject, iTween.Hash(
-                       "from", posY,
-                       "to", posY - moveStep,
+                       "from", startPos,
+                       "to", startPos - moveStep,
                        "time", 0.5f,
                        "easetype", iTween.EaseType.easeOutCubic,
                        "onupdate", "MoveToRightLeftBoat2",
@@ -366,10 +365,10 @@ public class BoatConsoleElement : MonoBehaviour
         (boat2 as RectTransform).anchoredPosition = v2;
     }
 
-    private void UpdateRotate(float _angle)
+    private void UpdateRotate(float angle)
     {
         Vector3 v3 = Vector3.zero;
-        v3.z = _angle;
+        v3.z = angle;
         boat1.eulerAngles = v3;
         boat2.eulerAngles = v3;
     }

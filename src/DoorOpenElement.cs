@@ -11,7 +11,7 @@ public class DoorOpenElement : MonoBehaviour
     public GameObject pointer;
     public UnityEvent onGateAnimationEnd;
 
-    private RectTransform _cRectTransform;
+    private RectTransform _pointerRectTransform;
     private RectTransform _sRectTransform;
 
     [Space(10)]
@@ -21,13 +21,13 @@ public class DoorOpenElement : MonoBehaviour
 
     void Awake()
     {
-        _cRectTransform = pointer.transform as RectTransform;
+        _pointerRectTransform = pointer.transform as RectTransform;
     }
 
     public void OpenDoor()
     {
         iTween.ValueTo(gameObject, iTween.Hash(
-        "from", _cRectTransform.anchoredPosition.y,
+        "from", _pointerRectTransform.anchoredPosition.y,
         "to", -120,
         "time", 5,
         "easetype", iTween.EaseType.easeOutCubic,
@@ -40,16 +40,16 @@ public class DoorOpenElement : MonoBehaviour
 
     private void UpdateDoorValue(float value)
     {
-        Vector2 panelPos = _cRectTransform.anchoredPosition;
+        Vector2 panelPos = _pointerRectTransform.anchoredPosition;
         panelPos.y = value;
 
         // The step size is taken before the panel is moved, so the parts travel by the per-frame
         // change, not the total.
-        float slideChange = Mathf.Abs(_cRectTransform.anchoredPosition.y - value);
+        float slideChange = Mathf.Abs(_pointerRectTransform.anchoredPosition.y - value);
         for (int i = 0; i < doorParts.Length; i++)
             doorParts[i].transform.position += doorParts[i].transform.localPosition.normalized * slideChange;
 
-        _cRectTransform.anchoredPosition = panelPos;
+        _pointerRectTransform.anchoredPosition = panelPos;
     }
 
     private void OnGateComplete()

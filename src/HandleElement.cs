@@ -87,9 +87,9 @@ public class HandleElement : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
         Vector2 pos = Vector2.zero;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(_rectTransform, position, null, out pos);
 
-        Vector3 vector = _rectTransform.TransformPoint(pos.x, pos.y, 0);
+        Vector3 worldPosition = _rectTransform.TransformPoint(pos.x, pos.y, 0);
 
-        Vector3 dir = _rectTransform.position - vector;
+        Vector3 dir = _rectTransform.position - worldPosition;
 
         float angle = UtilityTools.Angle360(Vector3.up, dir, Vector3.forward);
 

@@ -97,12 +97,12 @@ public class ItemDropArea : MonoBehaviour, IPointerClickHandler, IDropHandler
 
         // General fallback for any other item. Keys rotate only when there are at least two; an
         // empty array leaves index 0 out of range.
-        int k = 0;
+        int keyIdx = 0;
         if (failMessageKeys.Length > 1)
         {
-            k = lastKeyIdx % failMessageKeys.Length;
+            keyIdx = lastKeyIdx % failMessageKeys.Length;
             lastKeyIdx++;
         }
-        SceneUIManager.Instance.ShowInfoPopUp(failMessageKeys[k]);
+        SceneUIManager.Instance.ShowInfoPopUp(failMessageKeys[keyIdx]);
     }
 }

@@ -29,12 +29,12 @@ public class PathLinkElement : MonoBehaviour, IPointerClickHandler
     /// Returns true when destLink is reached; on success path holds the route, on failure every
     /// tile added here is removed again.
     /// </summary>
-    public bool GetPath(PathLinkElement destLink, ref List<PathLinkElement> path, int i)
+    public bool GetPath(PathLinkElement destLink, ref List<PathLinkElement> path, int depth)
     {
-        i++;
+        depth++;
         // Depth cap of 100 also returns true, so a very long search yields a partial path rather
         // than none.
-        if (i > 100)
+        if (depth > 100)
         {
             return true;
         }
@@ -47,36 +47,36 @@ public class PathLinkElement : MonoBehaviour, IPointerClickHandler
             return true;
         }
 
-        bool tmp = false;
+        bool found = false;
 
 
         // Neighbours are tried in order forward, back, left, right; the first route found is used,
         // not the shortest. Skipping tiles already in path prevents cycles.
-        if (fTL != null && !tmp && !path.Contains(fTL))
+        if (fTL != null && !found && !path.Contains(fTL))
         {
-            tmp = fTL.GetPath(destLink, ref path, i);
+            found = fTL.GetPath(destLink, ref path, depth);
         }
-        if (bTL != null && !tmp && !path.Contains(bTL))
+        if (bTL != null && !found && !path.Contains(bTL))
         {
-            tmp = bTL.GetPath(destLink, ref path, i);
+            found = bTL.GetPath(destLink, ref path, depth);
         }
-        if (lTL != null && !tmp && !path.Contains(lTL))
+        if (lTL != null && !found && !path.Contains(lTL))
         {
-            tmp = lTL.GetPath(destLink, ref path, i);
+            found = lTL.GetPath(destLink, ref path, depth);
         }
-        if (rTL != null && !tmp && !path.Contains(rTL))
+        if (rTL != null && !found && !path.Contains(rTL))
         {
-            tmp = rTL.GetPath(destLink, ref path, i);
+            found = rTL.GetPath(destLink, ref path, depth);
         }
 
 
-        if (!tmp)
+        if (!found)
         {
             path.Remove(this);
             Debug.Log("- " + this);
         }
 
-        return tmp;
+        return found;
     }
 
     private void OnDrawGizmos()

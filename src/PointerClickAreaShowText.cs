@@ -27,12 +27,12 @@ public class PointerClickAreaShowText : PointerClickArea, IPointerClickHandler
 
         // Three keys show 0,1,2,0,… in turn. A single key is shown every time, and an empty array
         // is out of range.
-        int k = 0;
+        int keyIdx = 0;
         if (messageKeys.Length > 1)
         {
-            k = lastKeyIdx % messageKeys.Length;
+            keyIdx = lastKeyIdx % messageKeys.Length;
             lastKeyIdx++;
         }
-        SceneUIManager.Instance.ShowInfoPopUp(messageKeys[k]);
+        SceneUIManager.Instance.ShowInfoPopUp(messageKeys[keyIdx]);
     }
 }

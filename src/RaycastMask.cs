@@ -30,7 +30,7 @@ public class RaycastMask : MonoBehaviour, ICanvasRaycastFilter
 
         RectTransform r = transform as RectTransform;
         Vector2 localPoint;
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(transform as RectTransform, sp, eventCamera, out localPoint);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(r, sp, eventCamera, out localPoint);
         // Moves the origin from the pivot to the rect's bottom-left corner. For example, pivot
         // 0.5, width 200 and local x -100 give 0.
         Vector2 point = new Vector2(
@@ -38,7 +38,7 @@ public class RaycastMask : MonoBehaviour, ICanvasRaycastFilter
             localPoint.y + r.pivot.y * r.rect.height);
 
         Rect rect = _sprite.textureRect;
-        Rect rect2 = r.rect;
+        Rect maskRect = r.rect;
 
         int x = 0;
         int y = 0;
@@ -46,41 +46,41 @@ public class RaycastMask : MonoBehaviour, ICanvasRaycastFilter
         switch (_image.type)
         {
             case Image.Type.Sliced:
-                Vector4 v = _sprite.border;
-                if (point.x < v.x)
+                Vector4 border = _sprite.border;
+                if (point.x < border.x)
                 {
                     x = Mathf.FloorToInt(rect.x + point.x);
                 }
-                else if (point.x > rect2.width - v.z)
+                else if (point.x > maskRect.width - border.z)
                 {
-                    x = Mathf.FloorToInt(rect.x + rect.width - (rect2.width - point.x));
+                    x = Mathf.FloorToInt(rect.x + rect.width - (maskRect.width - point.x));
                 }
                 else
                 {
                     // The stretched middle maps in proportion. For example, borders 10/10, a
                     // 200-wide rect, a 60-wide texture rect and point.x 105 give x = rect.x + 10 +
                     // 95/180*40, about rect.x + 31.
-                    x = Mathf.FloorToInt(rect.x + v.x + (point.x - v.x) / (rect2.width - v.x - v.z) * (rect.width - v.x - v.z));
+                    x = Mathf.FloorToInt(rect.x + border.x + (point.x - border.x) / (maskRect.width - border.x - border.z) * (rect.width - border.x - border.z));
                 }
-                if (point.y < v.y)
+                if (point.y < border.y)
                 {
                     y = Mathf.FloorToInt(rect.y + point.y);
                 }
-                else if (point.y > rect2.height - v.w)
+                else if (point.y > maskRect.height - border.w)
                 {
-                    y = Mathf.FloorToInt(rect.y + rect.height - (rect2.height - point.y));
+                    y = Mathf.FloorToInt(rect.y + rect.height - (maskRect.height - point.y));
                 }
                 else
                 {
-                    y = Mathf.FloorToInt(rect.y + v.y + (point.y - v.y) / (rect2.height - v.y - v.w) * (rect.height - v.y - v.w));
+                    y = Mathf.FloorToInt(rect.y + border.y + (point.y - border.y) / (maskRect.height - border.y - border.w) * (rect.height - border.y - border.w));
                 }
                 break;
             case Image.Type.Simple:
             default:
                 // Scales rect space to texture pixels. A 64-pixel sprite on a 128-wide rect maps
                 // point.x 64 to rect.x + 32.
-                x = Mathf.FloorToInt(rect.x + rect.width * point.x / rect2.width);
-                y = Mathf.FloorToInt(rect.y + rect.height * point.y / rect2.height);
+                x = Mathf.FloorToInt(rect.x + rect.width * point.x / maskRect.width);
+                y = Mathf.FloorToInt(rect.y + rect.height * point.y / maskRect.height);
                 break;
         }
 
@@ -88,8 +88,7 @@ public class RaycastMask : MonoBehaviour, ICanvasRaycastFilter
         // later raycasts are no longer filtered.
         try
         {
-            Color color = _sprite.texture.GetPixel(x, y);
-            return color.a > 0;
+            return _sprite.texture.GetPixel(x, y).a > 0;
         }
         catch (UnityException)
         {

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 
 /// <summary>
-/// Tap, water and soap handling for the sink; isTapEnd tracks whether the tap is open.
+/// Tap, water and soap handling for the sink; isTapOpen tracks whether the tap is open.
 /// </summary>
 public class SinkElement : MonoBehaviour {
     [Header("Message key for text that shoud be shown.")]
@@ -29,7 +29,7 @@ public class SinkElement : MonoBehaviour {
     [Space(10)]
     public SoundSurce waterSoundSource;
 
-    private bool isTapEnd;
+    private bool isTapOpen;
 
     void OnEnable()
     {
@@ -40,7 +40,7 @@ public class SinkElement : MonoBehaviour {
         animatorWater.Play("WaterAnimation", 0, 1);
 
         // The tap always counts as closed on enable, whatever pose the animators were left in.
-        isTapEnd = false;
+        isTapOpen = false;
     }
 
     /// <summary>
@@ -48,13 +48,13 @@ public class SinkElement : MonoBehaviour {
     /// active while the tap is open.
     /// </summary>
     public void TapAnimationStart() {
-        isTapEnd = !isTapEnd;
+        isTapOpen = !isTapOpen;
 
-        animatorTap.SetBool("TapIsOpenBool", isTapEnd);
+        animatorTap.SetBool("TapIsOpenBool", isTapOpen);
 
-        animatorWater.SetBool("isWaterBool", isTapEnd);
+        animatorWater.SetBool("isWaterBool", isTapOpen);
 
-        waterDropArea.SetActive(isTapEnd);
+        waterDropArea.SetActive(isTapOpen);
     }
 
     /// <summary>
@@ -63,7 +63,7 @@ public class SinkElement : MonoBehaviour {
     /// </summary>
     public void OnTapComplete()
     {
-        if (isTapEnd)
+        if (isTapOpen)
         {
             waterSoundSource.Play();
         }

@@ -54,42 +54,42 @@ public class UtilityTools
     }
 
     /// <summary>
-    /// t = b2/b1 on p1–p2 and u = cross/b1 on p3–p4 must both lie in [0,1], checked by sign without
-    /// dividing. Touching endpoints count and parallel segments fail. Example: (0,0)-(2,0) against
-    /// (1,-1)-(1,1) gives b1 4, b2 2, cross 2, so t = u = 0.5.
+    /// t = tNumerator/denominator on p1–p2 and u = uNumerator/denominator on p3–p4 must both lie in
+    /// [0,1], checked by sign without dividing. Touching endpoints count and parallel segments fail.
+    /// Example: (0,0)-(2,0) against (1,-1)-(1,1) gives denominator 4, tNumerator 2, uNumerator 2,
+    /// so t = u = 0.5.
     /// </summary>
     public static bool FasterLineSegmentIntersection (Vector2 p1, Vector2 p2, Vector2 p3, Vector2 p4)
     {
         Vector2 v1 = p2 - p1;
         Vector2 v2 = p3 - p4;
         Vector2 v3 = p1 - p3;
-        float b2 = v2.y * v3.x - v2.x * v3.y;
-        float b1 = v1.y * v2.x - v1.x * v2.y;
-        float cross = v1.x * v3.y - v1.y * v3.x;
-        float b1cp = b1;
+        float tNumerator = v2.y * v3.x - v2.x * v3.y;
+        float denominator = v1.y * v2.x - v1.x * v2.y;
+        float uNumerator = v1.x * v3.y - v1.y * v3.x;
         bool result = true;
-        if (b1 == 0f || b1cp == 0f)
+        if (denominator == 0f)
             result = false;
         else
         {
-            if (b1 > 0f)
+            if (denominator > 0f)
             {
-                if (b2 < 0f || b2 > b1)
+                if (tNumerator < 0f || tNumerator > denominator)
                     result = false;
             }
             else
             {
-                if (b2 > 0f || b2 < b1)
+                if (tNumerator > 0f || tNumerator < denominator)
                     result = false;
             }
-            if (result && b1cp > 0f)
+            if (result && denominator > 0f)
             {
-                if (cross < 0f || cross > b1cp)
+                if (uNumerator < 0f || uNumerator > denominator)
                     result = false;
             }
             else
             {
-                if (cross > 0f || cross < b1cp)
+                if (uNumerator > 0f || uNumerator < denominator)
                     result = false;
             }
         }
@@ -120,8 +120,7 @@ public class UtilityTools
         float angle = Vector3.Angle (v1, v2);
         float sign = Mathf.Sign (Vector3.Dot (normal, Vector3.Cross (v1, v2)));
         float signed_angle = angle * sign;
-        float new_angle = (signed_angle + 360) % 360;
-        return new_angle;
+        return (signed_angle + 360) % 360;
     }
 
     public static float NextAngle (float currentAngle, float desiredAngle)
