@@ -48,7 +48,7 @@ public class CursorManager : MonoBehaviour {
 	void Update () {
 		// Each frame lasts animationLength / frame count seconds, so 4 textures over 1 second give
 		// 0.25 seconds per frame.
-		if (isAnimated && lastTime + currentCursorInfo.animationLength / (float)maxFrames < Time.time) {
+		if (isAnimated && lastTime + currentCursorInfo.animationLength / maxFrames < Time.time) {
 			Cursor.SetCursor (currentCursorInfo.textures [frame], currentCursorInfo.hotSpot, cursorMode);
 			frame++;
 			// Wraps to frame 0 after the last texture so the animation loops.

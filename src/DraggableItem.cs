@@ -30,7 +30,7 @@ public class DraggableItem : MonoBehaviour,IBeginDragHandler, IDragHandler, IEnd
 		// The grab offset keeps the item from jumping so its center sits under the pointer.
 		offsetPosition = transform.position - (Vector3)eventData.position;
 		// The locked axis keeps the pointer position from drag start, not the item position.
-		startPosition = (Vector3)eventData.position;
+		startPosition = eventData.position;
 		// Only one item is tracked as dragged at a time, cleared on drag end.
 		currentDraggableItem = this;
 		
@@ -46,11 +46,11 @@ public class DraggableItem : MonoBehaviour,IBeginDragHandler, IDragHandler, IEnd
 		oldPosition = _rectTransform.position;
 
 		if (restricted) {			
-			Vector2 check = (Vector2)((Vector3)eventData.position + offsetPosition);
+			Vector2 check = (Vector3)eventData.position + offsetPosition;
 			// The new position is tested before any axis lock, and the move is skipped when it
 			// leaves the area.
 			if(UtilityTools.RectTransformContainsPoint (restrictedArea, check)){
-				Vector3 newPosition = (Vector3)eventData.position;
+				Vector3 newPosition = eventData.position;
 				switch(restrictDirection){
 				case RestrictDirection.HORIZONTAL:					
 					// HORIZONTAL holds x at its start value, so the item moves only vertically.
@@ -73,7 +73,7 @@ public class DraggableItem : MonoBehaviour,IBeginDragHandler, IDragHandler, IEnd
 				onDragging.Invoke ();
 			}
 		} else {
-			Vector3 newPosition = (Vector3)eventData.position;
+			Vector3 newPosition = eventData.position;
 			switch(restrictDirection){
 				case RestrictDirection.HORIZONTAL:
 				newPosition.x = startPosition.x;

@@ -48,8 +48,8 @@ public class HorizontalHandleElement : MonoBehaviour, IBeginDragHandler, IDragHa
 	public void OnBeginDrag(PointerEventData eventData)
 	{
 		// Keeps the grab offset so the handle does not jump to the pointer.
-		offsetPosition = base.transform.position - (Vector3)eventData.position;
-		startPosition = (Vector3)eventData.position;
+		offsetPosition = transform.position - (Vector3)eventData.position;
+		startPosition = eventData.position;
 		oldPosition = _rectTransform.position;
 
 		if (onDragStart != null)
@@ -60,7 +60,7 @@ public class HorizontalHandleElement : MonoBehaviour, IBeginDragHandler, IDragHa
 
 	public void OnDrag(PointerEventData eventData)
 	{
-		Vector3 position = (Vector3)eventData.position;
+		Vector3 position = eventData.position;
 		// Locking y to the drag start makes this horizontal-only.
 		position.y = startPosition.y;
 

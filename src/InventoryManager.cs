@@ -262,7 +262,7 @@ public class InventoryManager : MonoBehaviour
             return null;
         }
 		
-		GameObject newItem = Instantiate(tmpItem.gameObject) as GameObject;
+		GameObject newItem = Instantiate(tmpItem.gameObject);
 		newItem.transform.SetParent(SceneUIManager.Instance.itemsListObject.transform);
 		newItem.transform.localPosition = Vector3.zero;
 		newItem.transform.localScale = Vector3.one * 0.8f;

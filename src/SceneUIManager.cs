@@ -202,7 +202,7 @@ public class SceneUIManager : MonoBehaviour
             return;
         }
 
-        GameObject zoomerObj = Instantiate(zoomerPrefab) as GameObject;
+        GameObject zoomerObj = Instantiate(zoomerPrefab);
         zoomerObj.transform.SetParent(uiZoomerCanvas.transform, false);
         zoomerObj.transform.localPosition = Vector3.zero;
         zoomerObj.transform.localScale = Vector3.one;
@@ -298,7 +298,7 @@ public class SceneUIManager : MonoBehaviour
 
     public void ShowMovie(GameObject prefab)
     {
-        GameObject movieObject = Instantiate(prefab) as GameObject;
+        GameObject movieObject = Instantiate(prefab);
         movieObject.transform.SetParent(movieLayerObject.transform, false);
         movieObject.SetActive(true);
     }

@@ -50,7 +50,7 @@ public class SplashScreen : MonoBehaviour {
 		// Any failure here leaves the first splash off, so the sequence starts with dqTeamSplash.
 		try {
 			if (string.IsNullOrEmpty(www.error)) {
-				GameObject go = (GameObject)Instantiate(guiTexturePrefab);
+				GameObject go = Instantiate(guiTexturePrefab);
 				firstSplash = go.GetComponent<GUITexture>();
 				firstSplash.texture = www.texture;
 				

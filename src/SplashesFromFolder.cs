@@ -75,7 +75,7 @@ public class SplashesFromFolder : MonoBehaviour
 		{
 			rawImage.texture = splashTextures[currentSplashIdx];
 			// Width over height keeps the image's proportions, for example 1920/1080 gives 1.78.
-			rawImage.GetComponent<AspectRatioFitter>().aspectRatio = (float)splashTextures[currentSplashIdx].width / (float)splashTextures[currentSplashIdx].height;
+			rawImage.GetComponent<AspectRatioFitter>().aspectRatio = (float)splashTextures[currentSplashIdx].width / splashTextures[currentSplashIdx].height;
 			rawImage.color = Color.white;
 
 			canvasGroupFadeOutTween.Run();

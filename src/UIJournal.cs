@@ -100,7 +100,7 @@ public class UIJournal : UIZoomer
 		{
 			if (journalPrefabs[i].GetComponent<UIJournalItem>().journalItemType == journalItemType)
 			{
-                GameObject itemObject = (GameObject)Instantiate(journalPrefabs[i]);
+                GameObject itemObject = Instantiate(journalPrefabs[i]);
 
 				items.Add (itemObject.GetComponent<UIJournalItem> ());
 				UIJournalPage page = itemObject.GetComponent<UIJournalPage> ();

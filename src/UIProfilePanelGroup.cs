@@ -45,7 +45,7 @@ public class UIProfilePanelGroup : UIPanelGroup {
 	}
 
 	public void AddItem (Profile profile) {
-		GameObject item = (GameObject)Instantiate(uiPlayerItemPrefab);
+		GameObject item = Instantiate(uiPlayerItemPrefab);
 		// Parenting can change scale, so it is set back to one.
 		item.transform.SetParent( contentTransform );
 		item.transform.localScale = Vector3.one;

@@ -57,8 +57,8 @@ public class VerticalHandleElement : MonoBehaviour, IBeginDragHandler, IDragHand
 
 	public void OnBeginDrag(PointerEventData eventData)
 	{
-		offsetPosition = base.transform.position - (Vector3)eventData.position;
-		startPosition = (Vector3)eventData.position;
+		offsetPosition = transform.position - (Vector3)eventData.position;
+		startPosition = eventData.position;
 		oldPosition = _rectTransform.position;
 
 		if (onDragStart != null)
@@ -69,7 +69,7 @@ public class VerticalHandleElement : MonoBehaviour, IBeginDragHandler, IDragHand
 
 	public void OnDrag(PointerEventData eventData)
 	{
-		Vector3 position = (Vector3)eventData.position;
+		Vector3 position = eventData.position;
 		// Locking x to the drag start makes this vertical-only.
 		position.x = startPosition.x;
 
@@ -136,7 +136,7 @@ public class VerticalHandleElement : MonoBehaviour, IBeginDragHandler, IDragHand
 	/// </summary>
 	public void CheckWinCondition()
 	{
-		if (UtilityTools.RectTransformContainsPoint(winConditionRectTransform, (Vector2)_rectTransform.position))
+		if (UtilityTools.RectTransformContainsPoint(winConditionRectTransform, _rectTransform.position))
 		{
 			if (onWinCondition != null && !winConditionMet)
 			{
