@@ -17,8 +17,7 @@ public class ExecutePointerClick : MonoBehaviour, IPointerClickHandler
     {
         targetObject = UITutorialLayer.Instance.FindTutorialObject(targetObjectCode);
         CursorManager.Instance.SetDefaultCursor();
-        PointerEventData pEventData = new PointerEventData(EventSystem.current);
-        ExecuteEvents.Execute<IPointerClickHandler>(targetObject, pEventData, ExecuteEvents.pointerClickHandler);
+        ExecuteEvents.Execute<IPointerClickHandler>(targetObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
 
         if(onClick != null)
         {

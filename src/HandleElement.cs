@@ -91,8 +91,6 @@ public class HandleElement : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 
         Vector3 dir = _rectTransform.position - worldPosition;
 
-        float angle = UtilityTools.Angle360(Vector3.up, dir, Vector3.forward);
-
-        return angle;
+        return UtilityTools.Angle360(Vector3.up, dir, Vector3.forward);
     }
 }

@@ -88,8 +88,7 @@ public class InventoryManager : MonoBehaviour
 		{
 			if (Input.GetMouseButtonDown(0))
 			{
-				GameObject obj = UtilityTools.GetClickedGameObject();
-				UpdateItemClick(obj);
+				UpdateItemClick(UtilityTools.GetClickedGameObject());
 			}
 		
 			UpdateItemPosition();
@@ -226,9 +225,7 @@ public class InventoryManager : MonoBehaviour
             index++;
         }
 
-        System.Object obj = saveList;
-        string json = MiniJSON.Json.Serialize(obj);
-        return json;
+        return MiniJSON.Json.Serialize(saveList);
     }
 	
 	// Initializes the item list from JSON list

@@ -39,12 +39,12 @@ public class NumberElement : MonoBehaviour
         // strip is shown.
         if (idx == 0)
         {
-            texOffset = 0.6666667f;
+            texOffset = 2f / 3f;
         }
 
         if (idx == 2)
         {
-            texOffset = 0.33333334f;
+            texOffset = 1f / 3f;
         }
 
         numberImage.materialForRendering.mainTextureOffset = new Vector2(texOffset, 0);

@@ -120,9 +120,7 @@ public class RingElement : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 		Vector3 worldPosition = _rectTransform.TransformPoint(localPosition.x, localPosition.y, 0);
 
 		Vector3 delta = _rectTransform.position - worldPosition;
-		float angle = UtilityTools.Angle360(Vector3.up, delta, Vector3.forward);
-
-		return angle;
+		return UtilityTools.Angle360(Vector3.up, delta, Vector3.forward);
 	}
 
 	/// <summary>

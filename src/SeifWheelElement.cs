@@ -97,7 +97,6 @@ public class SeifWheelElement : MonoBehaviour, IEventSystemHandler, IBeginDragHa
         // forward axis as UtilityTools defines it.
         Vector3 direction = _rectTransform.position - globalPoint;
 
-        float angle = UtilityTools.Angle360(Vector3.up, direction, Vector3.forward);
-        return angle;
+        return UtilityTools.Angle360(Vector3.up, direction, Vector3.forward);
     }
 }

@@ -69,8 +69,7 @@ public class UIJournal : UIZoomer
 			journalItemTypeList.Add((int)items[i].journalItemType);
 		}
 		
-		string json = Json.Serialize(journalItemTypeList);
-		return json;
+		return Json.Serialize(journalItemTypeList);
 	}
 
 	public bool ItemExists (JournalItemType journalItemType)

@@ -10,7 +10,6 @@ public class UIPosElement : MonoBehaviour
 
     private void Update()
     {
-        var localPos = transform.parent.InverseTransformPoint(uiPosTransform.position);
-        transform.localPosition = localPos;
+        transform.localPosition = transform.parent.InverseTransformPoint(uiPosTransform.position);
     }
 }
